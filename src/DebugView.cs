@@ -587,6 +587,34 @@ namespace GarteRex {
 			}
 		}
 
+		/// <summary>
+		/// Sends each non-empty line of a chosen text file as an AT command through the Worker.
+		/// </summary>
+		private void sendFileBtn_Click(Object sender, EventArgs e) {
+			using (OpenFileDialog dialog = new OpenFileDialog()) {
+				dialog.Filter = "Text files (*.txt)|*.txt|All files (*.*)|*.*";
+				if (dialog.ShowDialog() != DialogResult.OK) {
+					return;
+				}
+				foreach (string line in File.ReadAllLines(dialog.FileName)) {
+					if (line.Trim().Length > 0) {
+						m_worker.sendATCmd(line.Trim());
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Stores what the constructor reads, so it comes back at the next start.
+		/// </summary>
+		public void OnFormClosing(MyUserSettings set) {
+			set.SmsPhoneNumber = this.smsPhoneTxtBox.Text;
+			set.KeyEnterSendCmd = this.enterSendCmdCheckBox.Checked;
+			set.SSLPrivKey = this.pKeyTextBox.Text;
+			set.SSLCert = this.certTextBox.Text;
+			set.SSLCACert = this.caCertTextBox.Text;
+		}
+
 		private void smsSendBtn_Click(Object sender, EventArgs e) {
 			BootLib.getInstance().sendSms(this.smsPhoneTxtBox.Text, this.smsBodyTxtBox.Text);
 		}

@@ -341,6 +341,97 @@ namespace GarteRex
 			return (importInteger(key, ptrBuf, size) != 0) ? true : false;
 		}
 
+        /// <summary>
+        /// Finds the data of key within the size bytes of the list; null when it is missing or
+        /// runs past them.
+        /// </summary>
+        protected unsafe byte* findData(Int32 key, byte* ptrBuf, Int32 size, out int length)
+        {
+            byte len = 0;
+            length = 0;
+            if (ptrBuf == null)
+                return null;
+            byte* p = Module1.aiv(key, ptrBuf, &len);
+            if (p == null || p + len > ptrBuf + size)
+                return null;
+            length = len;
+            return p;
+        }
+
+        public unsafe string importString(Int32 key, byte* ptrBuf, Int32 size)
+        {
+            int length;
+            byte* p = findData(key, ptrBuf, size, out length);
+            if (p == null)
+                return "";
+            return new string((sbyte*)p, 0, length, Encoding.ASCII);
+        }
+
+        /// <summary>
+        /// Little endian in 1, 2 or 4 bytes; a missing key reads as 0.
+        /// </summary>
+        public unsafe Int32 importInteger(Int32 key, byte* ptrBuf, Int32 size)
+        {
+            int length;
+            byte* p = findData(key, ptrBuf, size, out length);
+            if (p == null)
+                return 0;
+            if (length >= 4)
+                return p[0] | (p[1] << 8) | (p[2] << 16) | (p[3] << 24);
+            if (length >= 2)
+                return p[0] | (p[1] << 8);
+            if (length == 1)
+                return p[0];
+            return 0;
+        }
+
+        /// <summary>
+        /// Fills values with the 16-bit entries stored under key, as many as both hold.
+        /// </summary>
+        public unsafe void importUIntArray(Int32 key, byte* ptrBuf, Int32 size, ushort[] values)
+        {
+            int length;
+            byte* p = findData(key, ptrBuf, size, out length);
+            if (p == null || values == null)
+                return;
+            for (int i = 0; i < values.Length && (i * 2 + 1) < length; i++)
+                values[i] = (ushort)(p[i * 2] | (p[i * 2 + 1] << 8));
+        }
+
+        /// <summary>
+        /// Fills the template of smsType with the general keywords; the outages list only when
+        /// withOutages is true. UNKNOWN gives null.
+        /// </summary>
+        public string generateMessage(SMS_TYPE smsType, DateTime dt, [MarshalAs(UnmanagedType.U1)] Boolean withOutages)
+        {
+            string template;
+            switch (smsType)
+            {
+                case SMS_TYPE.SIGNAL_LOSS: template = m_signal_lost_message; break;
+                case SMS_TYPE.SIGNAL_BACK: template = m_signal_back_message; break;
+                case SMS_TYPE.TP_PROBLEM: template = m_failed_message_header; break;
+                case SMS_TYPE.TP_RECOVER: template = m_rcovtp_msg_hdr; break;
+                case SMS_TYPE.MONITORING: template = m_keep_alive_message; break;
+                case SMS_TYPE.POWER_UP: template = m_message_power_up; break;
+                default: return null;
+            }
+            StringBuilder sb = new StringBuilder(template ?? "");
+            sb.Replace("%%", "%");
+            AppUtils.overrideVar(sb, "uid", m_unique_id ?? "");
+            AppUtils.overrideVar(sb, "strnum", m_street_number ?? "");
+            AppUtils.overrideVar(sb, "street", m_street_name ?? "");
+            AppUtils.overrideVar(sb, "zip", m_zip_code ?? "");
+            AppUtils.overrideVar(sb, "city", m_city_name ?? "");
+            AppUtils.overrideVar(sb, "country", m_country_name ?? "");
+            AppUtils.overrideVar(sb, "phone", m_phone ?? "");
+            AppUtils.overrideVar(sb, "lat", m_gps_lat ?? "");
+            AppUtils.overrideVar(sb, "long", m_gps_long ?? "");
+            AppUtils.overrideVar(sb, "date", dt.ToString("yy/MM/dd"));
+            AppUtils.overrideVar(sb, "time", dt.ToString("HH:mm"));
+            AppUtils.overrideVar(sb, "outages", withOutages ? simulateOutages() : "");
+            return sb.ToString();
+        }
+
         public string generateMessage(SMS_TYPE smsType, DateTime dt)
         {
             return generateMessage(smsType, dt, false);

@@ -95,6 +95,18 @@ namespace GarteRex
         public event ModemEventHandler modemAnswerEventHandler;
         public event ModemEventHandler modemCmdEventHandler;
 
+        protected MainForm()
+        {
+            InitializeComponent();
+            bootLib = BootLib.getInstance();
+            m_genProperties = new GenericProperties();
+            propertyGrid.SelectedObject = m_genProperties;
+            m_worker = new Worker();
+            m_worker.ProgressChanged += new ProgressChangedEventHandler(backgroundWorker_ProgressChanged);
+            m_worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorker_RunWorkerCompleted);
+            m_worker.RunWorkerAsync();
+        }
+
         protected abstract void OnSimStatus(SimStatus simStatus);
         protected abstract void ReadDevice();
         protected abstract void WriteDevice();

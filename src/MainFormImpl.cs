@@ -243,7 +243,7 @@ namespace GarteRex
                 tpFailureView.bind(m_genProperties, m_transpondersList);
                 transpondersGrid.setDataSource(m_transpondersList, m_genProperties);
 
-                SetConfigSource(ConfigSource.UsbDevice);
+                SetConfigSource(ConfigSource.DEVICE);
             }
         }
 
@@ -279,9 +279,9 @@ namespace GarteRex
                 {
                     // A configuration loaded from a file keeps its file as the source after being
                     // written to the device.
-                    if (m_cfgSrc != ConfigSource.DatabaseFile)
+                    if (m_cfgSrc != ConfigSource.FILE)
                     {
-                        SetConfigSource(ConfigSource.UsbDevice);
+                        SetConfigSource(ConfigSource.DEVICE);
                     }
 
                     MessageBox.Show(this, "The configuration was successfully written into the device.\nPlease disconnect device from USB to test changes.",

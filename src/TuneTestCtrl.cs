@@ -58,6 +58,14 @@ namespace GarteRex
 		}
 
 
+		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		public bool testTune()
+		{
+			this.testIndex = 2;
+			return false;
+		}
+
+
 		/// <summary>
 		/// Finished once testIndex reaches 2; a waiting status resets it to 0.
 		/// </summary>

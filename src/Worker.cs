@@ -45,6 +45,13 @@ namespace GarteRex {
         protected readonly Stopwatch          m_ledsUpdateTime = new Stopwatch();
         protected          SimStatus          m_simStatus;
 
+        public Worker()
+        {
+            WorkerReportsProgress = true;
+            BootLib.getInstance().progressEvent      += new ProgressDelegate( notifyProgress );
+            BootLib.getInstance().modemTransEvent    += new ModemTransDelegate( notifyModemTransfer );
+        }
+
         //////////////////////////////////////////////////////////////
         // GUI methods:
         public void stop()

@@ -1,0 +1,10 @@
+namespace GarteRex
+{
+    public enum BootLibErrors
+    {
+        None,
+        PropWriteFailed,
+        TpWriteFailed,
+        WrongConfigFile
+    }
+}

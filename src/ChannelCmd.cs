@@ -1,0 +1,10 @@
+namespace GarteRex
+{
+    /// <summary>
+    /// Command carried by TranspondersGrid.ChannelCmdEvent.
+    /// </summary>
+    public enum ChannelCmd
+    {
+        None
+    }
+}
