@@ -388,28 +388,286 @@ namespace GarteRex
         #endregion
 
         #region configuration
+        public const int CONFIG_SIZE = 8192;
+        public const int TPS_SIZE = 32 * 18;
+        public const int DB_SIZE = CONFIG_SIZE + TPS_SIZE + 1;
+
+        /// <summary>
+        /// The keywords that message templates may hold, with their descriptions; the transponder
+        /// ones start with "tp".
+        /// </summary>
+        public static readonly KeyValuePair<string, string>[] keywords = {
+            new KeyValuePair<string, string>("uid", "unique ID of the product"),
+            new KeyValuePair<string, string>("strnum", "street number"),
+            new KeyValuePair<string, string>("street", "street name"),
+            new KeyValuePair<string, string>("zip", "ZIP code"),
+            new KeyValuePair<string, string>("city", "city name"),
+            new KeyValuePair<string, string>("country", "country name"),
+            new KeyValuePair<string, string>("phone", "recipient's phone number"),
+            new KeyValuePair<string, string>("lat", "GPS latitude"),
+            new KeyValuePair<string, string>("long", "GPS longitude"),
+            new KeyValuePair<string, string>("date", "date of the report (yy/MM/dd)"),
+            new KeyValuePair<string, string>("time", "time of the report (HH:mm)"),
+            new KeyValuePair<string, string>("outages", "list of the power outages"),
+            new KeyValuePair<string, string>("tpnum", "transponder number"),
+            new KeyValuePair<string, string>("tpname", "transponder name"),
+            new KeyValuePair<string, string>("tpif", "intermediate frequency [MHz]"),
+            new KeyValuePair<string, string>("tpfreq", "transponder frequency [MHz]"),
+            new KeyValuePair<string, string>("tppol", "polarization"),
+            new KeyValuePair<string, string>("tpsr", "symbol rate"),
+            new KeyValuePair<string, string>("tpstd", "DVB standard"),
+            new KeyValuePair<string, string>("tpband", "LNB band"),
+            new KeyValuePair<string, string>("tpmer", "measured MER [dB]"),
+            new KeyValuePair<string, string>("tpss", "measured signal strength"),
+            new KeyValuePair<string, string>("tpsnr", "measured SNR [dB]"),
+            new KeyValuePair<string, string>("tplock", "lock status"),
+            new KeyValuePair<string, string>("tptmer", "MER threshold [dB]"),
+            new KeyValuePair<string, string>("tptss", "signal strength threshold"),
+            new KeyValuePair<string, string>("tpmsl", "minimum signal level"),
+        };
+
+        /// <summary>
+        /// Reads the configuration area into genProp.
+        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool importProperties(GenericProperties genProp) { return false; }
+        public unsafe bool importProperties(GenericProperties genProp)
+        {
+            byte[] area = new byte[CONFIG_SIZE];
+            if (!device.read(UsbDevice.Area.Config, 0, area, CONFIG_SIZE))
+            {
+                return false;
+            }
+            fixed (byte* p = area)
+            {
+                return genProp.importData(p, CONFIG_SIZE);
+            }
+        }
+
+        /// <summary>
+        /// Writes genProp to the configuration area: WrongConfigFile when a value does not fit
+        /// the format, PropWriteFailed when the device write fails.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool exportProperties(GenericProperties genProp, out BootLibErrors err)
+        {
+            byte[] area = configArea(genProp);
+            err = BootLibErrors.None;
+            if (area == null)
+            {
+                err = BootLibErrors.WrongConfigFile;
+            }
+            else if (!device.write(UsbDevice.Area.Config, 0, area, CONFIG_SIZE))
+            {
+                err = BootLibErrors.PropWriteFailed;
+            }
+            return err == BootLibErrors.None;
+        }
+
+        /// <summary>
+        /// The configuration area of genProp, padded with 0xFF; null when a value does not fit.
+        /// </summary>
+        protected unsafe byte[] configArea(GenericProperties genProp)
+        {
+            byte[] area = new byte[CONFIG_SIZE];
+            for (int i = 0; i < CONFIG_SIZE; i++)
+            {
+                area[i] = 0xFF;
+            }
+            fixed (byte* p = area)
+            {
+                return genProp.exportData(p, CONFIG_SIZE) ? area : null;
+            }
+        }
+
+        protected unsafe void transpondersFromArea(Transponder[] tpList, byte[] area)
+        {
+            fixed (byte* p = area)
+            {
+                byte* first = p;
+                Module1.vz(tpList, (std.du*)&first);
+            }
+        }
+
+        protected unsafe byte[] transpondersArea(Transponder[] tpList)
+        {
+            byte[] area = new byte[TPS_SIZE];
+            fixed (byte* p = area)
+            {
+                byte* first = p;
+                Module1.wa(tpList, (std.du*)&first);
+            }
+            return area;
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool exportProperties(GenericProperties genProp, out BootLibErrors err) { err = BootLibErrors.PropWriteFailed; return false; }
+        public bool importTransponders(Transponder[] tpList)
+        {
+            byte[] area = new byte[TPS_SIZE];
+            if (!device.read(UsbDevice.Area.Transponders, 0, area, TPS_SIZE))
+            {
+                return false;
+            }
+            transpondersFromArea(tpList, area);
+            return true;
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool importTransponders(Transponder[] tpList) { return false; }
+        public bool exportTransponders(Transponder[] tpList)
+        {
+            return device.write(UsbDevice.Area.Transponders, 0, transpondersArea(tpList), TPS_SIZE);
+        }
 
+        /// <summary>
+        /// The two areas of a .bin database file, after its size and CRC-8 are checked; null when
+        /// the file is no such file.
+        /// </summary>
+        protected unsafe byte[] readBinaryDb(string fileName)
+        {
+            if (!File.Exists(fileName))
+            {
+                return null;
+            }
+            byte[] data = File.ReadAllBytes(fileName);
+            if (data.Length != DB_SIZE)
+            {
+                return null;
+            }
+            fixed (byte* p = data)
+            {
+                return (Module1.vx(p, DB_SIZE - 1) == data[DB_SIZE - 1]) ? data : null;
+            }
+        }
+
+        protected static bool isTextDb(string fileName)
+        {
+            return fileName.EndsWith(".txt", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Reads a .bin or .txt database file into db; a file that is no such file fails with
+        /// WrongConfigFile and changes nothing.
+        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool exportTransponders(Transponder[] tpList) { return false; }
+        public unsafe bool importDb(string fileName, Database db)
+        {
+            byte[] config = null;
+            byte[] tps = null;
+            if (isTextDb(fileName))
+            {
+                GenericProperties parsed = new GenericProperties();
+                tps = new byte[TPS_SIZE];
+                if (File.Exists(fileName) && TextDatabase.read(fileName, parsed, tps))
+                {
+                    config = configArea(parsed);
+                }
+            }
+            else
+            {
+                byte[] data = readBinaryDb(fileName);
+                if (data != null)
+                {
+                    config = new byte[CONFIG_SIZE];
+                    tps = new byte[TPS_SIZE];
+                    Array.Copy(data, 0, config, 0, CONFIG_SIZE);
+                    Array.Copy(data, CONFIG_SIZE, tps, 0, TPS_SIZE);
+                }
+            }
+            if (config == null)
+            {
+                db.lastError = BootLibErrors.WrongConfigFile;
+                return false;
+            }
+            fixed (byte* p = config)
+            {
+                db.genProperties.importData(p, CONFIG_SIZE);
+            }
+            Transponder.setLOfs(db.genProperties.tp_lof);
+            transpondersFromArea(db.tpList, tps);
+            db.lastError = BootLibErrors.None;
+            return true;
+        }
 
+        /// <summary>
+        /// Writes db to a .bin or .txt database file.
+        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool importDb(string fileName, Database db) { return false; }
+        public unsafe bool exportDb(string fileName, Database db)
+        {
+            byte[] config = configArea(db.genProperties);
+            if (config == null)
+            {
+                db.lastError = BootLibErrors.WrongConfigFile;
+                return false;
+            }
+            byte[] tps = transpondersArea(db.tpList);
+            if (isTextDb(fileName))
+            {
+                TextDatabase.write(fileName, db.genProperties, tps);
+            }
+            else
+            {
+                byte[] data = new byte[DB_SIZE];
+                Array.Copy(config, 0, data, 0, CONFIG_SIZE);
+                Array.Copy(tps, 0, data, CONFIG_SIZE, TPS_SIZE);
+                fixed (byte* p = data)
+                {
+                    data[DB_SIZE - 1] = Module1.vx(p, DB_SIZE - 1);
+                }
+                File.WriteAllBytes(fileName, data);
+            }
+            db.lastError = BootLibErrors.None;
+            return true;
+        }
 
+        /// <summary>
+        /// Writes the two areas of a checked .bin database file to the device.
+        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool exportDb(string fileName, Database db) { return false; }
+        public bool loadBinaryDB(string fileName)
+        {
+            byte[] data = readBinaryDb(fileName);
+            if (data == null)
+            {
+                return false;
+            }
+            byte[] tps = new byte[TPS_SIZE];
+            Array.Copy(data, CONFIG_SIZE, tps, 0, TPS_SIZE);
+            return device.write(UsbDevice.Area.Config, 0, data, CONFIG_SIZE) &&
+                device.write(UsbDevice.Area.Transponders, 0, tps, TPS_SIZE);
+        }
 
-        [return: MarshalAs(UnmanagedType.U1)]
-        public bool loadBinaryDB(string fileName) { return false; }
-
-        public string checkForUnknownKey(string text) { return null; }
+        /// <summary>
+        /// The first %keyword of text that the keyword table lacks, or null. A keyword may carry
+        /// a width (%4city); %% is a plain percent sign.
+        /// </summary>
+        public string checkForUnknownKey(string text)
+        {
+            int i = 0;
+            while ((i = text.IndexOf('%', i)) >= 0)
+            {
+                int start = ++i;
+                if (i < text.Length && text[i] == '%')
+                {
+                    i++;
+                    continue;
+                }
+                while (i < text.Length && Char.IsDigit(text[i]))
+                {
+                    i++;
+                }
+                int nameStart = i;
+                while (i < text.Length && Char.IsLetter(text[i]))
+                {
+                    i++;
+                }
+                string name = text.Substring(nameStart, i - nameStart);
+                if (!Array.Exists(keywords, k => k.Key == name))
+                {
+                    return "%" + text.Substring(start, i - start);
+                }
+            }
+            return null;
+        }
         #endregion
 
         #region log

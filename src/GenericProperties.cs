@@ -281,6 +281,100 @@ namespace GarteRex
             return false;
         }
 
+		/// <summary>
+		/// The twin of importData: writes every tag as a TLV list into the size bytes at ptrBuf.
+		/// False when a value does not fit the format.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+        public unsafe Boolean exportData(byte* ptrBuf, Int32 size)
+        {
+            m_exportBuffer = ptrBuf;
+            m_exportSize = (UInt32)size;
+            if (ptrBuf == null || size < 1)
+                return false;
+            *ptrBuf = 255;
+            return exportString(m_unique_id, 1) && exportString(m_street_number, 2) &&
+                exportString(m_street_name, 3) && exportString(m_zip_code, 4) &&
+                exportString(m_city_name, 5) && exportString(m_country_name, 6) &&
+                exportString(m_phone, 7) && exportString(m_PIN, 8) &&
+                exportString(m_gps_lat, 9) && exportString(m_gps_long, 10) &&
+                exportInteger(m_timezone, 11, 1) && exportString(m_sim_apn, 97) &&
+                exportString(m_remote_addr, 98) && exportInteger(m_remote_port, 99, 2) &&
+                exportString(m_remote_path, 100) && exportString(m_message_power_up, 17) &&
+                exportInteger(m_trig_reports, 18, 2) && exportInteger(m_outage_thr_min, 19, 2) &&
+                exportInteger(m_interval, 33, 4) && exportString(m_keep_alive_message, 34) &&
+                exportString(m_transponder_message, 35) && exportInteger(m_mon_tbase_min, 36, 2) &&
+                exportInteger(m_mon_tp_fail_min, 37, 2) && exportInteger(m_number_of_failures, 49, 4) &&
+                exportString(m_signal_lost_message, 50) && exportString(m_signal_back_message, 51) &&
+                exportInteger(m_failtp_loops, 65, 4) && exportString(m_failed_message_header, 66) &&
+                exportString(m_failed_transponder_message, 67) && exportBool(m_report_All, 68) &&
+                exportString(m_rcovtp_msg_hdr, 69) && exportString(m_rcovtp_msg_tp, 70) &&
+                exportInteger(m_tp_tune_msec, 81, 2) && exportUIntArray(m_tp_lof, 82) &&
+                exportString(m_tps_id, 84) && exportInteger(th_cmp_param, 85, 1) &&
+                exportBool(tp_freq_tune, 86);
+        }
+
+        /// <summary>
+        /// Reserves a block of size bytes under key; null when it would not fit the buffer.
+        /// </summary>
+        protected unsafe byte* exportBlock(Int32 key, Int32 size)
+        {
+            if (m_exportBuffer == null)
+                return null;
+            byte* end = m_exportBuffer;
+            while (*end != 255)
+                end = end + *(end + 1) + 2;
+            if ((end - m_exportBuffer) + size + 3 > m_exportSize)
+                return null;
+            return AppUtils.exportData(key, m_exportBuffer, size);
+        }
+
+		/// <summary>
+		/// ASCII, at most 255 bytes; null is stored as empty.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+        public unsafe Boolean exportString(string value, Int32 key)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(value ?? "");
+            if (bytes.Length > 255)
+                return false;
+            byte* p = exportBlock(key, bytes.Length);
+            if (p == null)
+                return false;
+            for (int i = 0; i < bytes.Length; i++)
+                p[i] = bytes[i];
+            return true;
+        }
+
+		/// <summary>
+		/// Little endian in size bytes (1, 2 or 4).
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+        public unsafe Boolean exportInteger(Int32 value, Int32 key, Int32 size)
+        {
+            byte* p = exportBlock(key, size);
+            if (p == null)
+                return false;
+            for (int i = 0; i < size; i++)
+                p[i] = (byte)(value >> (8 * i));
+            return true;
+        }
+
+		[return: MarshalAs(UnmanagedType.U1)]
+        public unsafe Boolean exportUIntArray(ushort[] values, Int32 key)
+        {
+            ushort[] v = values ?? new ushort[0];
+            byte* p = exportBlock(key, v.Length * 2);
+            if (p == null)
+                return false;
+            for (int i = 0; i < v.Length; i++)
+            {
+                p[i * 2] = (byte)v[i];
+                p[i * 2 + 1] = (byte)(v[i] >> 8);
+            }
+            return true;
+        }
+
 		[return: MarshalAs(UnmanagedType.U1)]
         public unsafe Boolean importData(byte* ptrBuf, Int32 size)
 		{

@@ -1292,14 +1292,14 @@ namespace GarteRex
 
         protected void keywordsListToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // The field is cleared straight after Show, so this check is always true and every
-            // click opens another non-modal keywords window.
+            // One non-modal keywords window at a time; the field is cleared when it is closed, so
+            // the next click opens a new one.
             if (m_keywordList == null)
             {
                 KeywordsForm form = new KeywordsForm();
                 m_keywordList = form;
+                form.FormClosed += delegate { m_keywordList = null; };
                 form.Show();
-                m_keywordList = null;
             }
         }
 

@@ -89,8 +89,8 @@ namespace GarteRex
         }
         else
         {
-          // A negative base is shown as 00:00. Setting the picker raises ValueChanged, which then
-          // stores 0 in mon_tbase_min.
+          // A negative base is shown as 00:00. The picker writes only while the time base is on,
+          // so this leaves it off.
           DateTime now = new DateTime(2020, 1, 1, 0, 0, 0);
           baseTimePicker.Value = now;
         }
@@ -370,7 +370,7 @@ namespace GarteRex
 
     private void baseTimePicker_ValueChanged(object sender, EventArgs e)
     {
-      if (m_genProp != null)
+      if (m_genProp != null && m_genProp.mon_tbase_enabled)
       {
         // Skipping the write when the minutes already match stops bind(), which sets the picker
         // from mon_tbase_min, from writing the same value back and raising a config change.
