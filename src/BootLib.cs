@@ -671,11 +671,44 @@ namespace GarteRex
         #endregion
 
         #region log
+        /// <summary>
+        /// Reads the log area into log: records of [type u16][time u32, seconds since 2000][n u8]
+        /// [n x (slot, MER, level)], ended by a type of 0xFFFF or 0; a record cut short ends it too.
+        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool readLog(List<LogMsg> log) { return false; }
+        public bool readLog(List<LogMsg> log)
+        {
+            byte[] area = new byte[device.areaSize(UsbDevice.Area.Log)];
+            if (!device.read(UsbDevice.Area.Log, 0, area, area.Length))
+            {
+                return false;
+            }
+            int pos = 0;
+            while (pos + 7 <= area.Length)
+            {
+                int type = area[pos] | (area[pos + 1] << 8);
+                int count = area[pos + 6];
+                if (type == 0xFFFF || type == 0 || pos + 7 + count * 3 > area.Length)
+                {
+                    break;
+                }
+                LogMsg msg = new LogMsg((GenericProperties.SMS_TYPE)type, BitConverter.ToUInt32(area, pos + 2));
+                for (int i = 0; i < count; i++)
+                {
+                    int entry = pos + 7 + i * 3;
+                    msg.tpList.Add(new LogMsg.TpEntry { slot = area[entry], mer = area[entry + 1], level = area[entry + 2] });
+                }
+                log.Add(msg);
+                pos += 7 + count * 3;
+            }
+            return true;
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool clearLog() { return false; }
+        public bool clearLog()
+        {
+            return device.erase(UsbDevice.Area.Log);
+        }
         #endregion
 
         #region factory tests

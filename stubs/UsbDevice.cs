@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 
 namespace GarteRex
@@ -55,7 +54,7 @@ namespace GarteRex
             m_areas[Area.Transponders] = erased(32 * 18);
             m_areas[Area.Log] = erased(16384);
             m_areas[Area.Scratch] = erased(256);
-            string folder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "device");
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "device");
             foreach (Area area in new[] { Area.Config, Area.Transponders, Area.Log })
             {
                 string file = Path.Combine(folder, area.ToString().ToLower() + ".bin");
