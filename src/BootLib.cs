@@ -713,22 +713,79 @@ namespace GarteRex
 
         #region factory tests
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool testUSBConn() { return false; }
+        public bool testUSBConn()
+        {
+            return connect(false);
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool testFirmwares() { return false; }
+        public bool testFirmwares()
+        {
+            return !String.IsNullOrEmpty(device.getBootloaderVersion()) && !String.IsNullOrEmpty(getFirmware());
+        }
+
+        /// <summary>
+        /// Writes a pattern to the scratch area, reads it back and compares.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool testFlashWriteRead()
+        {
+            int size = device.areaSize(UsbDevice.Area.Scratch);
+            byte[] pattern = new byte[size];
+            byte[] read = new byte[size];
+            for (int i = 0; i < size; i++)
+            {
+                pattern[i] = (byte)(i * 7 + 0x55);
+            }
+            bool result = device.write(UsbDevice.Area.Scratch, 0, pattern, size) &&
+                device.read(UsbDevice.Area.Scratch, 0, read, size);
+            for (int i = 0; i < size && result; i++)
+            {
+                result = pattern[i] == read[i];
+            }
+            return result && device.erase(UsbDevice.Area.Scratch);
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool testFlashWriteRead() { return false; }
+        public bool testModem()
+        {
+            return initModem(0) == 1 && sendATCmdWaitOK("AT", 10);
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool testModem() { return false; }
+        public bool testTunerComm()
+        {
+            return device.selfTest(TestJob.TunerComm);
+        }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool testTunerComm() { return false; }
+        public bool testVoltages()
+        {
+            return device.selfTest(TestJob.Voltages);
+        }
 
+        /// <summary>
+        /// Sends the transponder's 18-byte record to the tuner.
+        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool testVoltages() { return false; }
+        public unsafe bool tune(Transponder tp)
+        {
+            byte[] record = new byte[18];
+            fixed (byte* p = record)
+            {
+                Module1.wb(tp, (tp_t*)p);
+            }
+            return device.tune(record);
+        }
+
+        /// <summary>
+        /// The tuner's lock and MER [dB].
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool getTunerStatus(out bool locked, out float mer)
+        {
+            return device.tunerStatus(out locked, out mer);
+        }
         #endregion
     }
 }

@@ -16,6 +16,7 @@ namespace GarteRex
         protected Button startButton;
         protected Label resultLabel;
         protected List<TestStatusCtrl> m_tests = new List<TestStatusCtrl>();
+        protected int m_current = -1;
 
         public TestPage()
         {
@@ -53,20 +54,73 @@ namespace GarteRex
             this.testsPanel.Controls.SetChildIndex(ctrl, this.m_tests.Count - 1);
         }
 
+        /// <summary>
+        /// Every row waits again; no run is going on.
+        /// </summary>
         public void OnShowView()
         {
+            this.m_current = -1;
+            foreach (TestStatusCtrl test in this.m_tests)
+            {
+                test.SetStatus(TestStatusCtrl.enTestStatus.eTsWaiting);
+            }
+            this.resultLabel.Text = "";
         }
 
+        /// <summary>
+        /// Starts a run at the first row.
+        /// </summary>
         public void OnConnect()
         {
+            this.OnShowView();
+            this.m_current = 0;
+            this.resultLabel.ForeColor = Color.Blue;
+            this.resultLabel.Text = "Testing...";
         }
 
+        /// <summary>
+        /// Stops a run.
+        /// </summary>
         public void OnDisconnect()
         {
+            if (this.m_current >= 0)
+            {
+                this.m_current = -1;
+                this.resultLabel.ForeColor = Color.Red;
+                this.resultLabel.Text = "Stopped";
+            }
         }
 
+        /// <summary>
+        /// Runs the current row's test, again on later ticks until it has finished, then takes its
+        /// status from the result and goes on to the next row; after the last row the page shows
+        /// whether the station passed.
+        /// </summary>
         public void OnTimerTick(object sender, EventArgs e)
         {
+            if (this.m_current < 0 || this.m_current >= this.m_tests.Count)
+            {
+                return;
+            }
+            TestStatusCtrl test = this.m_tests[this.m_current];
+            if (test.GetStatus() == TestStatusCtrl.enTestStatus.eTsWaiting)
+            {
+                test.SetStatus(TestStatusCtrl.enTestStatus.eTsRunning);
+            }
+            bool result = test.RunTest();
+            if (!test.TestFinished())
+            {
+                return;
+            }
+            test.SetStatus(result ? TestStatusCtrl.enTestStatus.eTsSuccess : TestStatusCtrl.enTestStatus.eTsFail);
+            this.m_current++;
+            if (this.m_current == this.m_tests.Count)
+            {
+                this.m_current = -1;
+                bool passed = this.m_tests.TrueForAll(t => t.GetStatus() == TestStatusCtrl.enTestStatus.eTsSuccess);
+                this.resultLabel.ForeColor = passed ? Color.Green : Color.Red;
+                this.resultLabel.Text = passed ? "PASSED" : "FAILED";
+            }
         }
 
         private void startButton_Click(object sender, EventArgs e)

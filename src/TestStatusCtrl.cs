@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace GarteRex
 {
     /// <summary>
-    /// One row of a test page: the test's name and its status.
+    /// One row of a test page: the test's status, then its name in label.
     /// </summary>
     public class TestStatusCtrl : UserControl
     {
@@ -21,7 +21,7 @@ namespace GarteRex
         [return: MarshalAs(UnmanagedType.U1)]
         public delegate bool TestDelegate();
 
-        protected Label nameLabel;
+        protected Label statusLabel;
         protected Label label;
         protected TestDelegate m_test;
         protected enTestStatus m_status;
@@ -30,14 +30,14 @@ namespace GarteRex
         public TestStatusCtrl(string name, TestDelegate test)
         {
             this.m_test = test;
-            this.nameLabel = new Label();
+            this.statusLabel = new Label();
             this.label = new Label();
             this.SuspendLayout();
-            this.nameLabel.Location = new Point(3, 6);
-            this.nameLabel.Size = new Size(300, 20);
-            this.label.Location = new Point(306, 6);
-            this.label.Size = new Size(100, 20);
-            this.Controls.Add(this.nameLabel);
+            this.statusLabel.Location = new Point(3, 6);
+            this.statusLabel.Size = new Size(50, 20);
+            this.label.Location = new Point(54, 6);
+            this.label.Size = new Size(346, 20);
+            this.Controls.Add(this.statusLabel);
             this.Controls.Add(this.label);
             this.Size = new Size(410, 36);
             this.ResumeLayout(false);
@@ -47,7 +47,7 @@ namespace GarteRex
 
         public void SetName(string name)
         {
-            this.nameLabel.Text = name;
+            this.label.Text = name;
         }
 
         public virtual void SetStatus(enTestStatus st)
@@ -57,20 +57,20 @@ namespace GarteRex
             switch (st)
             {
                 case enTestStatus.eTsRunning:
-                    this.label.Text = "running";
-                    this.label.ForeColor = Color.Blue;
+                    this.statusLabel.Text = "running";
+                    this.statusLabel.ForeColor = Color.Blue;
                     break;
                 case enTestStatus.eTsSuccess:
-                    this.label.Text = "OK";
-                    this.label.ForeColor = Color.Green;
+                    this.statusLabel.Text = "OK";
+                    this.statusLabel.ForeColor = Color.Green;
                     break;
                 case enTestStatus.eTsFail:
-                    this.label.Text = "FAILED";
-                    this.label.ForeColor = Color.Red;
+                    this.statusLabel.Text = "FAILED";
+                    this.statusLabel.ForeColor = Color.Red;
                     break;
                 default:
-                    this.label.Text = "waiting";
-                    this.label.ForeColor = Color.Black;
+                    this.statusLabel.Text = "waiting";
+                    this.statusLabel.ForeColor = Color.Black;
                     break;
             }
         }

@@ -58,11 +58,24 @@ namespace GarteRex
 		}
 
 
+		/// <summary>
+		/// Step 0 tunes the transponder, step 1 reads the lock and the MER; the test passes when the
+		/// tuner locked.
+		/// </summary>
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public bool testTune()
 		{
+			if (this.testIndex == 0)
+			{
+				this.testIndex = 1;
+				return GarteRex.BootLib.getInstance().tune(this.transponder);
+			}
+			bool locked;
+			float mer;
+			bool result = GarteRex.BootLib.getInstance().getTunerStatus(out locked, out mer) && locked;
+			this.SetName("Tune " + this.transponder.tuneString() + (locked ? " MER " + mer.ToString("0.0") + " dB" : " no lock"));
 			this.testIndex = 2;
-			return false;
+			return result;
 		}
 
 
