@@ -96,11 +96,6 @@ namespace GarteRex
             }
         }
 
-        public bool isOpen()
-        {
-            lock (m_lock) { return m_open; }
-        }
-
         public string getFirmwareVersion()
         {
             lock (m_lock) { return m_open ? m_firmwareVersion : null; }

@@ -35,7 +35,7 @@ namespace GarteRex.Tests
                 connectButton.PerformClick();
                 TestUtil.pumpUntil(() => simStatus.Text == "unknown");
                 Assert.Equal("", firmwareBox.Text);
-                Assert.False(UsbDevice.Instance.isOpen());
+                Assert.Null(BootLib.getInstance().getFirmware());
                 form.Close();
             }
         }
