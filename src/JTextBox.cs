@@ -12,6 +12,7 @@ namespace JForms
     {
         private Label label;
         private TextBox textBox;
+        private bool m_creating;
 
         public JTextBox()
         {
@@ -56,9 +57,46 @@ namespace JForms
             set { this.textBox.ReadOnly = value; }
         }
 
+        /// <summary>
+        /// While the control is created its bindings push their values into the box. Under Mono
+        /// a binding that DataBindings.Clear() removed still handles HandleCreated and pushes its
+        /// old source's value before the current binding pushes its own. Those text changes are
+        /// not passed on, so neither a binding nor a view writes them into the current source.
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            bool creating = m_creating;
+            m_creating = true;
+            try
+            {
+                base.OnHandleCreated(e);
+            }
+            finally
+            {
+                m_creating = creating;
+            }
+        }
+
+        protected override void OnCreateControl()
+        {
+            bool creating = m_creating;
+            m_creating = true;
+            try
+            {
+                base.OnCreateControl();
+            }
+            finally
+            {
+                m_creating = creating;
+            }
+        }
+
         private void textBox_TextChanged(object sender, EventArgs e)
         {
-            this.OnTextChanged(e);
+            if (!m_creating)
+            {
+                this.OnTextChanged(e);
+            }
         }
     }
 }

@@ -107,16 +107,22 @@ namespace GarteRex
             if (type == GenericProperties.SMS_TYPE.TP_PROBLEM || type == GenericProperties.SMS_TYPE.TP_RECOVER ||
                 type == GenericProperties.SMS_TYPE.MONITORING)
             {
-                List<Transponder> entryTps = new List<Transponder>();
+                // The transponders stay in their slots, which %tpnum counts; a slot that the
+                // entry doesn't name holds an empty one (frequency 0), which the message skips.
+                Transponder[] entryTps = new Transponder[(tps == null) ? 0 : tps.Length];
+                for (int i = 0; i < entryTps.Length; i++)
+                {
+                    entryTps[i] = new Transponder(i);
+                }
                 foreach (TpEntry entry in tpList)
                 {
                     Transponder tp = transponder(tps, entry.slot);
                     if (tp != null)
                     {
-                        entryTps.Add(tp);
+                        entryTps[entry.slot] = tp;
                     }
                 }
-                return StringUtils.Unescape(genProp.generateMessageWithTpList(type, time, entryTps.ToArray()));
+                return StringUtils.Unescape(genProp.generateMessageWithTpList(type, time, entryTps));
             }
             return StringUtils.Unescape(genProp.generateMessage(type, time));
         }

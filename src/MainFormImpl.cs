@@ -179,7 +179,9 @@ namespace GarteRex
             this.tpFailureView = new ReportTpFailureView();
             this.tpFailurePage.Controls.Add(this.tpFailureView);
             this.tpFailureView.bind(m_genProperties, m_transpondersList);
-            
+            // Hooked after the views are bound, whose first previews raise a change, so that
+            // only later edits of the start-up configuration mark it as modified.
+            m_genProperties.ConfigChangedEvent += SetModifiedConfig;
 
             this.PerformLayout();
         }
@@ -230,6 +232,9 @@ namespace GarteRex
                 // Gives the user a chance to deal with unsaved edits before they are overwritten.
                 checkForUnsavedFile();
 
+                // The replaced object, which controls may still write to, no longer marks the
+                // configuration.
+                m_genProperties.ConfigChangedEvent -= SetModifiedConfig;
                 m_genProperties = m_tempGenProperties;
                 m_transpondersList = m_tempTranspondersList;
 

@@ -37,8 +37,7 @@ namespace GarteRex
         delayForTpUpDown.Maximum = UInt16.MaxValue;
         intervalUpDown.Maximum = Int32.MaxValue;
 
-        // The picker is enabled only while the time base box is checked. Its value is still kept
-        // in mon_tbase_min when it is disabled.
+        // The picker is enabled only while the time base box is checked.
         baseTimePicker.DataBindings.Add("Enabled", timeBaseCheckBox, "Checked");
 
         AutoCompleteList.createAutoComplete(headerTextBox, false);

@@ -33,6 +33,8 @@ namespace GarteRex
             this.messageTextBox.Dock = DockStyle.Fill;
             this.messageTextBox.LabelText = "Message power-up:";
             this.messageTextBox.TextChanged += new EventHandler(this.messageTextBox_TextChanged);
+            // The power-up message has no transponders, so it offers the general keywords only.
+            AutoCompleteList.createAutoComplete(this.messageTextBox, false);
             this.previewTextBox.Dock = DockStyle.Fill;
             this.previewTextBox.LabelText = "Power-up report preview:";
             this.previewTextBox.ReadOnly = true;
@@ -83,9 +85,7 @@ namespace GarteRex
                 binding.Parse += new ConvertEventHandler(genProp.Parse);
                 binding.Format += new ConvertEventHandler(genProp.Format);
                 messageTextBox.DataBindings.Add(binding);
-                outageThrUpDown.Value = genProp.outage_thr_min;
-                m_options.setValue(genProp.trig_reports);
-                optionsGrid.Refresh();
+                showValues(genProp);
             }
             catch (Exception ex)
             {
@@ -93,6 +93,26 @@ namespace GarteRex
             }
             this.m_genProp = genProp;
             updatePreview();
+        }
+
+        /// <summary>
+        /// The threshold and the options are set from the configuration each time the page is
+        /// shown, as they can be edited in the General Parameters grid as well.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (this.Visible && m_genProp != null)
+            {
+                showValues(m_genProp);
+            }
+        }
+
+        private void showValues(GenericProperties genProp)
+        {
+            outageThrUpDown.Value = genProp.outage_thr_min;
+            m_options.setValue(genProp.trig_reports);
+            optionsGrid.Refresh();
         }
 
         private void updatePreview()

@@ -112,11 +112,44 @@ namespace GarteRex.Tests
                 Assert.Equal("device", source.Text);
                 Assert.Equal("Sat1", TestUtil.field<Transponder[]>(form, typeof(MainForm), "m_transpondersList")[0].NickName);
 
+                TabControl tabs = TestUtil.field<TabControl>(form, typeof(MainForm), "dbTabControl");
+                foreach (string page in new[] { "powerUpPage", "monitorPage", "noSignalPage", "tpFailurePage" })
+                {
+                    tabs.SelectedTab = TestUtil.field<TabPage>(form, typeof(MainForm), page);
+                    Application.DoEvents();
+                }
+                PowerUpView powerUp = TestUtil.field<PowerUpView>(form, typeof(MainFormImpl), "powerUpView");
+                Assert.Equal("Up %city\r\n%outages", TestUtil.field<JTextBox>(powerUp, typeof(PowerUpView), "messageTextBox").Text);
+                assertSameProperties(sampleProperties(), (GenericProperties)grid.SelectedObject);
+                Assert.Equal("device", source.Text);
+
                 MonitoringView monitoring = TestUtil.field<MonitoringView>(form, typeof(MainFormImpl), "monitoringView");
                 TestUtil.field<JTextBox>(monitoring, typeof(MonitoringView), "headerTextBox").Text = "Alive at %city";
                 Assert.Equal("device*", source.Text);
                 Assert.Equal("Alive at Bucharest", ((GenericProperties)grid.SelectedObject).generateMessage(GenericProperties.SMS_TYPE.MONITORING, DateTime.Now));
                 Assert.StartsWith("Alive at Bucharest", TestUtil.field<JTextBox>(monitoring, typeof(MonitoringView), "previewTextBox").Text);
+                typeof(MainForm).GetField("m_modifiedConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void AMessageTypedOnAFreshStartMarksTheConfigurationModified()
+        {
+            using (MainFormImpl form = new MainFormImpl(false))
+            {
+                form.Show();
+                Label source = TestUtil.field<Label>(form, typeof(MainForm), "sourceBox");
+                TabControl tabs = TestUtil.field<TabControl>(form, typeof(MainForm), "dbTabControl");
+                foreach (TabPage page in tabs.TabPages)
+                {
+                    tabs.SelectedTab = page;
+                    Application.DoEvents();
+                }
+                Assert.Equal("unknown", source.Text);
+                MonitoringView monitoring = TestUtil.field<MonitoringView>(form, typeof(MainFormImpl), "monitoringView");
+                TestUtil.field<JTextBox>(monitoring, typeof(MonitoringView), "headerTextBox").Text = "Alive";
+                Assert.Equal("unknown*", source.Text);
                 typeof(MainForm).GetField("m_modifiedConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
                 form.Close();
             }
@@ -256,6 +289,30 @@ namespace GarteRex.Tests
             Assert.Equal(30, gp.outage_thr_min);
             Assert.True(changes >= 3);
             Assert.True(TestUtil.field<GenericProperties.Options>(view, typeof(PowerUpView), "m_options").b54 == 2);
+        }
+
+        [Fact]
+        public void PowerUpPageShowsOptionsAndThresholdSetInTheGeneralGrid()
+        {
+            using (MainFormImpl form = new MainFormImpl(false))
+            {
+                form.Show();
+                GenericProperties gp = (GenericProperties)TestUtil.field<PropertyGrid>(form, typeof(MainForm), "propertyGrid").SelectedObject;
+                gp.trig_reports = 8;
+                gp.outage_thr_min = 20;
+                TabControl tabs = TestUtil.field<TabControl>(form, typeof(MainForm), "dbTabControl");
+                tabs.SelectedTab = TestUtil.field<TabPage>(form, typeof(MainForm), "powerUpPage");
+                Application.DoEvents();
+                PowerUpView view = TestUtil.field<PowerUpView>(form, typeof(MainFormImpl), "powerUpView");
+                Assert.Equal(20, TestUtil.field<NumericUpDown>(view, typeof(PowerUpView), "outageThrUpDown").Value);
+                TestUtil.field<GenericProperties.Options>(view, typeof(PowerUpView), "m_options").b0 = true;
+                typeof(PowerUpView).GetMethod("optionsGrid_PropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, null });
+                Assert.Equal(9, gp.trig_reports);
+                Assert.Equal(20, gp.outage_thr_min);
+                Assert.NotNull(TestUtil.field<JTextBox>(view, typeof(PowerUpView), "messageTextBox").TextBox.ContextMenuStrip);
+                typeof(MainForm).GetField("m_modifiedConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
+                form.Close();
+            }
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace GarteRex.Tests
             Assert.True(lib.setPinChecking(UsbDevice.SIM_PIN, false));
             lib.disconnect();
 
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TestUtil.usePumpedContext();
             using (MainFormImpl form = new MainFormImpl(false))
             {
                 form.Show();

@@ -15,7 +15,7 @@ namespace GarteRex.Tests
         public void LogTabReadsTheSeededLogShowsAnEntryAndClearsIt()
         {
             TestUtil.connectedDevice();
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            TestUtil.usePumpedContext();
             using (MainFormImpl form = new MainFormImpl(false))
             {
                 form.Show();
@@ -89,12 +89,13 @@ namespace GarteRex.Tests
             gp.unique_id = "GR-1";
             gp.signal_lost_message = "%uid lost %date %time\\nend";
             gp.rcovtp_msg_hdr = "%uid recovered\\n";
-            gp.rcovtp_msg_tp = "%tpname %tpfreq\\n";
+            gp.rcovtp_msg_tp = "%tpnum %tpname %tpfreq\\n";
             Transponder[] tps = { new Transponder(11953, POLARIZATION.HORIZONTAL, 27500, DVB_STD.DVB_S1) { NickName = "ASTR" },
+                new Transponder(12000, POLARIZATION.HORIZONTAL, 27500, DVB_STD.DVB_S1) { NickName = "SKY" },
                 new Transponder(10817, POLARIZATION.VERTICAL, 22000, DVB_STD.DVB_S2) { NickName = "HOTB" } };
-            List<LogMsg> log = readLog(record(0x20, 600), record(0x50, 660, 1, 99, 118));
+            List<LogMsg> log = readLog(record(0x20, 600), record(0x50, 660, 2, 99, 118));
             Assert.Equal("GR-1 lost 00/01/01 00:10\r\nend", log[0].createSms(gp, tps));
-            Assert.Equal("GR-1 recovered\r\nHOTB 10817\r\n", log[1].createSms(gp, tps));
+            Assert.Equal("GR-1 recovered\r\n3 HOTB 10817\r\n", log[1].createSms(gp, tps));
             Assert.Null(log[0].createSms(null, tps));
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
@@ -11,8 +12,29 @@ namespace GarteRex.Tests
 {
     internal static class TestUtil
     {
+        private static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
+
         /// <summary>
-        /// Pumps the window messages until done gives true; fails after the timeout.
+        /// Runs what the worker posts to the window on the test's own thread, in pumpUntil. Mono's
+        /// WindowsFormsSynchronizationContext posts to the thread that created the first one,
+        /// which need not be the thread of a later test.
+        /// </summary>
+        private sealed class PumpedContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                posted.Enqueue(() => d(state));
+            }
+        }
+
+        public static void usePumpedContext()
+        {
+            SynchronizationContext.SetSynchronizationContext(new PumpedContext());
+        }
+
+        /// <summary>
+        /// Pumps the window messages and the posted calls until done gives true; fails after the
+        /// timeout.
         /// </summary>
         public static void pumpUntil(Func<bool> done, int timeoutMs = 10000)
         {
@@ -20,6 +42,11 @@ namespace GarteRex.Tests
             while (!done())
             {
                 Assert.True(watch.ElapsedMilliseconds < timeoutMs, "timed out");
+                Action call;
+                while (posted.TryDequeue(out call))
+                {
+                    call();
+                }
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
