@@ -65,25 +65,21 @@ namespace JForms
         /// </summary>
         protected override void OnHandleCreated(EventArgs e)
         {
-            bool creating = m_creating;
-            m_creating = true;
-            try
-            {
-                base.OnHandleCreated(e);
-            }
-            finally
-            {
-                m_creating = creating;
-            }
+            whileCreating(delegate { base.OnHandleCreated(e); });
         }
 
         protected override void OnCreateControl()
+        {
+            whileCreating(delegate { base.OnCreateControl(); });
+        }
+
+        private void whileCreating(MethodInvoker step)
         {
             bool creating = m_creating;
             m_creating = true;
             try
             {
-                base.OnCreateControl();
+                step();
             }
             finally
             {

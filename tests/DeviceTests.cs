@@ -20,8 +20,7 @@ namespace GarteRex.Tests
             Assert.True(lib.setPinChecking(UsbDevice.SIM_PIN, false));
             lib.disconnect();
 
-            TestUtil.usePumpedContext();
-            using (MainFormImpl form = new MainFormImpl(false))
+            using (MainFormImpl form = TestUtil.pumpedForm(false))
             {
                 form.Show();
                 TextBox firmwareBox = TestUtil.field<TextBox>(form, typeof(MainForm), "firmwareBox");

@@ -15,8 +15,7 @@ namespace GarteRex.Tests
         public void LogTabReadsTheSeededLogShowsAnEntryAndClearsIt()
         {
             TestUtil.connectedDevice();
-            TestUtil.usePumpedContext();
-            using (MainFormImpl form = new MainFormImpl(false))
+            using (MainFormImpl form = TestUtil.pumpedForm(false))
             {
                 form.Show();
                 TabControl tabs = TestUtil.field<TabControl>(form, typeof(MainForm), "dbTabControl");

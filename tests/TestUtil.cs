@@ -27,9 +27,22 @@ namespace GarteRex.Tests
             }
         }
 
-        public static void usePumpedContext()
+        /// <summary>
+        /// The main window, with its worker started under a PumpedContext; the window's controls
+        /// would otherwise install Mono's context first.
+        /// </summary>
+        public static MainFormImpl pumpedForm(bool full)
         {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             SynchronizationContext.SetSynchronizationContext(new PumpedContext());
+            try
+            {
+                return new MainFormImpl(full);
+            }
+            finally
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+            }
         }
 
         /// <summary>
