@@ -514,9 +514,9 @@ namespace GarteRex
 				return false;				
 			}
 
-			CategoryAttribute category = (CategoryAttribute) obj;
-			// A match is a substring match of the other category within this one's name. Casting
-			// an object that is not a CategoryAttribute throws.
+			CategoryAttribute category = obj as CategoryAttribute;
+			// A match is a substring match of the other category within this one's name; an
+			// object that is not a CategoryAttribute does not match.
 			return ((category != null) && (Category.IndexOf(category.Category) >= 0));
 		}
 	}

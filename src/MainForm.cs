@@ -76,6 +76,7 @@ namespace GarteRex
 
         protected BootLib bootLib;
         protected bool m_connected;
+        protected bool m_userDisconnected;
         protected string m_lastFirmwareFileName;
         protected GenericProperties m_genProperties;
         protected Transponder[] m_transpondersList;
@@ -189,8 +190,8 @@ namespace GarteRex
             base.OnActivated(e);
 
             // Every time the form is activated while not connected, a new connect attempt is
-            // started, so regaining focus retries the connection.
-            if (!m_connected)
+            // started, so regaining focus retries the connection, unless the user disconnected.
+            if (!m_connected && !m_userDisconnected)
             {
                 m_worker.connect();
             }
@@ -964,6 +965,9 @@ namespace GarteRex
         {
             // The same button toggles the connection: it connects when disconnected and
             // disconnects when connected.
+            // After a disconnect click, activating the form connects no more until connect is
+            // clicked.
+            m_userDisconnected = m_connected;
             if (!m_connected)
             {
                 m_worker.connect();
@@ -977,7 +981,8 @@ namespace GarteRex
         protected virtual void OnConnected()
         {
             // m_connected is set only here, on the CONNECTED report, not when connect is called,
-            // so OnActivated can still retry while a connection is pending.
+            // so OnActivated can still retry while a connection is pending; the worker skips a
+            // connect that finds the device connected.
             m_connected = true;
             updateFirmwareButton.Enabled = true;
             uploadDbButton.Enabled = true;
@@ -1191,8 +1196,10 @@ namespace GarteRex
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            About a = new About();
-            a.ShowDialog();
+            using (About a = new About())
+            {
+                a.ShowDialog();
+            }
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1221,9 +1228,9 @@ namespace GarteRex
 
         protected void dbTabControl_Selected(object sender, TabControlEventArgs e)
         {
-            // Only these two tabs and the log tab change the buttons; the alarm tabs keep whatever
-            // state the last handled tab left.
-            if(e.TabPage == generalTabPage || e.TabPage == transpondersTabPage)
+            // Every configuration tab shows the file buttons and the write button; only the log
+            // tab hides the first and turns the last into a clear button.
+            if(e.TabPage != logTabPage)
             {
                 readDbFileButton.Visible = true;
                 saveDbFileButton.Visible = true;
@@ -1332,12 +1339,13 @@ namespace GarteRex
                 {
                     string[] cs = o as string[];
                     // Only a single dropped file ending in .bin or .txt is loaded; several files
-                    // or any other extension are ignored. Unlike Open, no unsaved-changes prompt
-                    // comes first.
+                    // or any other extension are ignored. As with Open, unsaved changes are
+                    // offered for saving first.
                     if (cs != null && cs.Length == 1)
                     {
                         if (cs[0].EndsWith(".bin") || cs[0].EndsWith(".txt"))
                         {
+                            checkForUnsavedFile();
                             ReadDatabase(cs[0]);
                         }
                     }

@@ -190,6 +190,7 @@ namespace GarteRex
         private void DetachTimerHandler()
         {
             this.myTimer.Tick -= new EventHandler(this.OnTimerTick);
+            this.myTimer.Dispose();
         }
 
         /// <summary>
@@ -249,6 +250,11 @@ namespace GarteRex
                 transpondersGrid.setDataSource(m_transpondersList, m_genProperties);
 
                 SetConfigSource(ConfigSource.DEVICE);
+            }
+            else
+            {
+                // A failed read keeps the current configuration, and so its offsets.
+                Transponder.setLOfs(m_genProperties.tp_lof);
             }
         }
 
@@ -315,6 +321,7 @@ namespace GarteRex
                     this.ViewNormalMenuItem_Click(this.viewNormalMenuItem, null);
                 }
 
+                m_genProperties.ConfigChangedEvent -= SetModifiedConfig;
                 m_genProperties.ConfigChangedEvent += SetModifiedConfig;
                 propertyGrid.SelectedObject = m_genProperties;
                 m_transpondersList = db.tpList;
@@ -371,13 +378,10 @@ namespace GarteRex
             this.activeViewPanel = this.mainViewPanel;
         }
 
-        /// <summary>
-        /// Unlike the other view handlers, this does not set the Debug item's check mark;
-        /// CheckOnClick does that.
-        /// </summary>
         protected void ViewDebugMenuItem_Click(Object sender, EventArgs e)
         {
             m_worker.exitFactoryTest();
+            this.viewDebugMenuItem.Checked = true;
 
             DeselectViewItems(sender);
             this.debugView.BringToFront();
@@ -596,8 +600,9 @@ namespace GarteRex
                 this.mySettings.FormLocation = this.Location;
             }
             this.mySettings.FormMaximized = (this.WindowState == FormWindowState.Maximized);
-            // The next start reopens the dialogs on the last used files.
-            this.mySettings.FirmwareFile = Path.Combine(openFirmwareFileDialog.InitialDirectory, openFirmwareFileDialog.SafeFileName);
+            // The next start reopens the dialogs on the last used files; with no firmware file
+            // chosen yet, it opens the documents folder again.
+            this.mySettings.FirmwareFile = (openFirmwareFileDialog.SafeFileName.Length == 0) ? "" : Path.Combine(openFirmwareFileDialog.InitialDirectory, openFirmwareFileDialog.SafeFileName);
             this.mySettings.ConfigFile = Path.Combine(openDbFileDialog.InitialDirectory, openDbFileDialog.SafeFileName);
             this.mySettings.Save();
 

@@ -3772,7 +3772,7 @@ internal unsafe partial class Module1
                         }
                         catch (OutOfMemoryException)
                         {
-                            IntPtr newSize = new IntPtr((int)(*__pexit_list_size * 4 + 8));
+                            IntPtr newSize = new IntPtr((int)(*__pexit_list_size * 4 + 16));
                             IntPtr oldBlock = new IntPtr((void*)begin);
                             IntPtr newBlock = Marshal.ReAllocHGlobal(oldBlock, newSize);
                             end = (delegate*<void>*)((byte*)newBlock.ToPointer() - (byte*)begin + (byte*)end);

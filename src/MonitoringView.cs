@@ -77,19 +77,17 @@ namespace GarteRex
         bodyTextBox.DataBindings.Clear();
         bodyTextBox.DataBindings.Add(bind);
 
-        if (genProp.mon_tbase_min >= 0)
+        if (genProp.mon_tbase_min >= 0 && genProp.mon_tbase_min < 1440)
         {
           // mon_tbase_min counts minutes after midnight, split into hours and minutes. Example:
-          // 450 gives 07:30. The date is a fixed placeholder; only the time of day is used. A
-          // value of 1440 or more would make the hour invalid and throw, and bind() would catch
-          // it.
+          // 450 gives 07:30. The date is a fixed placeholder; only the time of day is used.
           DateTime now = new DateTime(2020, 1, 1, genProp.mon_tbase_min / 60, genProp.mon_tbase_min % 60, 0);
           baseTimePicker.Value = now;
         }
         else
         {
-          // A negative base is shown as 00:00. The picker writes only while the time base is on,
-          // so this leaves it off.
+          // A negative base, or one of a day or more, is shown as 00:00. The picker writes only
+          // while the time base is on, so this leaves it off.
           DateTime now = new DateTime(2020, 1, 1, 0, 0, 0);
           baseTimePicker.Value = now;
         }

@@ -253,9 +253,8 @@ namespace GarteRex
                 {
                     if (this.newPin.Text.Length == 4)
                     {
-                        BootLib.getInstance().unlockSimSetNewPin(this.pinTextBox.Text, this.newPin.Text);
-                        // Only a PUK unlock updates the remembered PIN; PUK2 does not.
-                        if (this.simStatus == SimStatus.eSimPUK && this.settings != null)
+                        // Only a PUK unlock that succeeds updates the remembered PIN; PUK2 does not.
+                        if (BootLib.getInstance().unlockSimSetNewPin(this.pinTextBox.Text, this.newPin.Text) && this.simStatus == SimStatus.eSimPUK && this.settings != null)
                         {
                             settings.SimPIN = this.newPin.Text;
                         }
@@ -310,6 +309,10 @@ namespace GarteRex
                     this.newPin.Enabled = true;
                 }
             }
+            else
+            {
+                this.buttonApply.Enabled = false;
+            }
         }
 
 
@@ -320,6 +323,10 @@ namespace GarteRex
             {
                 // Apply enables once the new PIN reaches its 4-character limit.
                 this.buttonApply.Enabled = true;
+            }
+            else
+            {
+                this.buttonApply.Enabled = false;
             }
         }
 

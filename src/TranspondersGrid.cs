@@ -308,7 +308,7 @@ namespace GarteRex
 			this.tuneUniversalCheckbox = new System.Windows.Forms.CheckBox();
 			this.thresholdComboBox = new System.Windows.Forms.ComboBox();
 			this.thresholdLabel = new System.Windows.Forms.Label();
-			this.voltageTootlTip = new System.Windows.Forms.ToolTip();
+			this.voltageTootlTip = new System.Windows.Forms.ToolTip(this.components);
 			this.gridViewPanel = new System.Windows.Forms.Panel();
 			((System.ComponentModel.ISupportInitialize)(this.grid)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.bindingSource)).BeginInit();

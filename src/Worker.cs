@@ -71,13 +71,14 @@ namespace GarteRex {
         }
 
         /// <summary>
-        /// This call is guarded because exitFactoryTest can call it after stop(). The other enqueue
-        /// methods throw InvalidOperationException once adding is completed.
+        /// These calls are guarded because exitFactoryTest can call connect after stop(), and the
+        /// worker thread calls getFwVersion while a CONNECT queued before stop() is handled. The
+        /// other enqueue methods throw InvalidOperationException once adding is completed.
         /// </summary>
         public void connect()                       { if( ! m_queue.IsAddingCompleted ) { m_queue.Add( new Msg( MsgType.CONNECT ) ); } }
         public void disconnect()                    {                                     m_queue.Add( new Msg( MsgType.DISCONNECT ) ); }
         public void resetModem()                    {                                     m_queue.Add( new Msg( MsgType.RESET_MODEM ) ); }
-        public void getFwVersion()                  {                                     m_queue.Add( new Msg( MsgType.GET_FW_VERSION ) ); }
+        public void getFwVersion()                  { if( ! m_queue.IsAddingCompleted ) { m_queue.Add( new Msg( MsgType.GET_FW_VERSION ) ); } }
         public void getSimStatus()                  {                                     m_queue.Add( new Msg( MsgType.GET_SIM_STATUS ) ); }
         public void enterFactoryTest()              {
             // Setting this flag pauses LED blinking, SIM polling and AT processing in the idle
@@ -87,9 +88,9 @@ namespace GarteRex {
         public void exitFactoryTest()               {
             if( m_factoryTest ) {
                 m_factoryTest = false;
-                // This disconnect runs on the calling thread, not the worker thread. The reconnect
-                // is queued only if it succeeds.
-                if( BootLib.getInstance().disconnect() ) { connect(); }
+                // The disconnect and the reconnect are queued, so the worker thread runs them after
+                // the messages before them and not while its idle loop drives the modem.
+                if( ! m_queue.IsAddingCompleted ) { disconnect(); connect(); }
             }
         }
 
@@ -176,6 +177,8 @@ namespace GarteRex {
                 // keep arriving.
                 if( m_queue.TryTake( out msg, waitTime ) ) { if( msg != null ) switch( msg.msgType ) {
                 case MsgType.CONNECT:
+                    // A connect queued again while one is pending finds the device connected.
+                    if( m_connected ) { break; }
                     Thread.Sleep( 100 );
                     if( BootLib.getInstance().connect( false ) == false ) { break; }
                     m_connected   = true;
@@ -218,6 +221,7 @@ namespace GarteRex {
                     // After a reset the quick init states 0 and 1 are skipped. State 2 waits for
                     // the first unsolicited modem output before sending ATE0.
                     m_modemState = 2;
+                    m_simStatusReady = false;
                     m_simStatus  = 0; break;
 
                 case MsgType.SEND_AT_CMD:
@@ -334,7 +338,7 @@ namespace GarteRex {
                     m_ledsUpdateTime.Start();
                 } else {
                     int tout    = 200;
-                    // The LEDs stay green for 600 ms and off for 200 ms. State 1 means they are
+                    // The LEDs stay off for 600 ms and green for 200 ms. State 1 means they are
                     // currently off, so the longer wait applies to the off phase before green is
                     // set.
                     tout        = ( m_ledsState == 1 ) ? 600 : 200;

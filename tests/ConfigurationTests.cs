@@ -100,7 +100,9 @@ namespace GarteRex.Tests
         {
             BootLib lib = TestUtil.connectedDevice();
             BootLibErrors err;
-            Assert.True(lib.exportProperties(sampleProperties(), out err));
+            GenericProperties written = sampleProperties();
+            written.tp_lof[1] = 10750;
+            Assert.True(lib.exportProperties(written, out err));
             Assert.True(lib.exportTransponders(sampleTransponders()));
             using (MainFormImpl form = new MainFormImpl(false))
             {
@@ -108,9 +110,11 @@ namespace GarteRex.Tests
                 typeof(MainFormImpl).GetMethod("ReadDevice", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
                 PropertyGrid grid = TestUtil.field<PropertyGrid>(form, typeof(MainForm), "propertyGrid");
                 Label source = TestUtil.field<Label>(form, typeof(MainForm), "sourceBox");
-                assertSameProperties(sampleProperties(), (GenericProperties)grid.SelectedObject);
+                assertSameProperties(written, (GenericProperties)grid.SelectedObject);
                 Assert.Equal("device", source.Text);
-                Assert.Equal("Sat1", TestUtil.field<Transponder[]>(form, typeof(MainForm), "m_transpondersList")[0].NickName);
+                Transponder sat1 = TestUtil.field<Transponder[]>(form, typeof(MainForm), "m_transpondersList")[0];
+                Assert.Equal("Sat1", sat1.NickName);
+                Assert.Equal(11953u - 10750u, sat1.calcInterFreq());
 
                 TabControl tabs = TestUtil.field<TabControl>(form, typeof(MainForm), "dbTabControl");
                 foreach (string page in new[] { "powerUpPage", "monitorPage", "noSignalPage", "tpFailurePage" })
@@ -120,7 +124,7 @@ namespace GarteRex.Tests
                 }
                 PowerUpView powerUp = TestUtil.field<PowerUpView>(form, typeof(MainFormImpl), "powerUpView");
                 Assert.Equal("Up %city\r\n%outages", TestUtil.field<JTextBox>(powerUp, typeof(PowerUpView), "messageTextBox").Text);
-                assertSameProperties(sampleProperties(), (GenericProperties)grid.SelectedObject);
+                assertSameProperties(written, (GenericProperties)grid.SelectedObject);
                 Assert.Equal("device", source.Text);
 
                 MonitoringView monitoring = TestUtil.field<MonitoringView>(form, typeof(MainFormImpl), "monitoringView");
@@ -128,9 +132,15 @@ namespace GarteRex.Tests
                 Assert.Equal("device*", source.Text);
                 Assert.Equal("Alive at Bucharest", ((GenericProperties)grid.SelectedObject).generateMessage(GenericProperties.SMS_TYPE.MONITORING, DateTime.Now));
                 Assert.StartsWith("Alive at Bucharest", TestUtil.field<JTextBox>(monitoring, typeof(MonitoringView), "previewTextBox").Text);
+
+                lib.disconnect();
+                typeof(MainFormImpl).GetMethod("ReadDevice", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+                Assert.Equal("Sat1", TestUtil.field<Transponder[]>(form, typeof(MainForm), "m_transpondersList")[0].NickName);
+                Assert.Equal(11953u - 10750u, sat1.calcInterFreq());
                 typeof(MainForm).GetField("m_modifiedConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
                 form.Close();
             }
+            Transponder.setLOfs(new ushort[3]);
         }
 
         [Fact]
@@ -153,6 +163,41 @@ namespace GarteRex.Tests
                 typeof(MainForm).GetField("m_modifiedConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
                 form.Close();
             }
+        }
+
+        [Fact]
+        public void ADroppedFileIsLoadedAfterTheUnsavedEditsAreOffered()
+        {
+            string file = Path.GetTempFileName() + ".bin";
+            Assert.True(BootLib.getInstance().exportDb(file, new Database(sampleProperties(), sampleTransponders())));
+            string prompt = null;
+            using (MainFormImpl form = new MainFormImpl(false))
+            using (Timer answer = new Timer { Interval = 100 })
+            {
+                form.Show();
+                Label source = TestUtil.field<Label>(form, typeof(MainForm), "sourceBox");
+                MonitoringView monitoring = TestUtil.field<MonitoringView>(form, typeof(MainFormImpl), "monitoringView");
+                TestUtil.field<JTextBox>(monitoring, typeof(MonitoringView), "headerTextBox").Text = "Alive";
+                Assert.Equal("unknown*", source.Text);
+                answer.Tick += delegate
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f != form);
+                    if (box != null)
+                    {
+                        prompt = box.Text;
+                        box.DialogResult = DialogResult.No;
+                    }
+                };
+                answer.Start();
+                DataObject data = new DataObject(DataFormats.FileDrop, new[] { file });
+                typeof(MainForm).GetMethod("MainForm_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form,
+                    new object[] { null, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+                Assert.Equal("Warning", prompt);
+                Assert.Equal(file, source.Text);
+                Assert.Equal("Bucharest", ((GenericProperties)TestUtil.field<PropertyGrid>(form, typeof(MainForm), "propertyGrid").SelectedObject).city_name);
+                form.Close();
+            }
+            File.Delete(file);
         }
 
         [Theory]
@@ -310,6 +355,7 @@ namespace GarteRex.Tests
                 Assert.Equal(9, gp.trig_reports);
                 Assert.Equal(20, gp.outage_thr_min);
                 Assert.NotNull(TestUtil.field<JTextBox>(view, typeof(PowerUpView), "messageTextBox").TextBox.ContextMenuStrip);
+                Assert.False(new MyCategoryAttribute("MAIN").Equals(new object()));
                 typeof(MainForm).GetField("m_modifiedConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
                 form.Close();
             }

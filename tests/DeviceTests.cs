@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using GarteRex;
@@ -34,6 +36,12 @@ namespace GarteRex.Tests
                 connectButton.PerformClick();
                 TestUtil.pumpUntil(() => simStatus.Text == "unknown");
                 Assert.Equal("", firmwareBox.Text);
+                Assert.Null(BootLib.getInstance().getFirmware());
+
+                typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+                Stopwatch watch = Stopwatch.StartNew();
+                TestUtil.pumpUntil(() => watch.ElapsedMilliseconds > 1000);
+                Assert.Equal("connect", connectButton.Text);
                 Assert.Null(BootLib.getInstance().getFirmware());
                 form.Close();
             }
@@ -115,8 +123,14 @@ namespace GarteRex.Tests
             using (PinDialog dialog = new PinDialog(SimStatus.eSimPIN, settings))
             {
                 dialog.Show();
-                TestUtil.field<TextBox>(dialog, typeof(PinDialog), "pinTextBox").Text = UsbDevice.SIM_PIN;
-                TestUtil.field<Button>(dialog, typeof(PinDialog), "buttonApply").PerformClick();
+                TextBox pin = TestUtil.field<TextBox>(dialog, typeof(PinDialog), "pinTextBox");
+                Button apply = TestUtil.field<Button>(dialog, typeof(PinDialog), "buttonApply");
+                pin.Text = UsbDevice.SIM_PIN;
+                Assert.True(apply.Enabled);
+                pin.Text = "123";
+                Assert.False(apply.Enabled);
+                pin.Text = UsbDevice.SIM_PIN;
+                apply.PerformClick();
             }
             Assert.Equal(SimStatus.PIN_OK, lib.getSimStatus());
             Assert.Equal(UsbDevice.SIM_PIN, settings.SimPIN);
@@ -126,6 +140,13 @@ namespace GarteRex.Tests
         public void WorkerRaisesAtCommandsAndAnswersAndTheSslFailure()
         {
             UsbDevice.Instance = new UsbDevice();
+            Worker stopped = new Worker();
+            stopped.RunWorkerAsync();
+            stopped.connect();
+            Thread stopping = new Thread(stopped.stop) { IsBackground = true };
+            stopping.Start();
+            Assert.True(stopping.Join(5000));
+
             ConcurrentQueue<object> reports = new ConcurrentQueue<object>();
             Worker worker = new Worker();
             worker.ProgressChanged += (s, e) => reports.Enqueue(e.UserState ?? (object)e.ProgressPercentage);
@@ -133,7 +154,9 @@ namespace GarteRex.Tests
             try
             {
                 worker.connect();
+                worker.connect();
                 TestUtil.pumpUntil(() => reports.OfType<State>().Any(st => st.state == State.Status.SIM_STATUS));
+                Assert.Single(reports.OfType<State>(), st => st.state == State.Status.CONNECTED);
                 worker.sendATCmd("ATI");
                 worker.sendATCmd("hello");
                 worker.sslStoreCertificate(Path.Combine(Path.GetTempPath(), "missing.pem"), CertType.CA);
