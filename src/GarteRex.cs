@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Media;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 
@@ -15,7 +14,6 @@ namespace GarteRex
 		public delegate void ConfigChangedEventHandler(Transponder sender);
 
 		// Fields
-		private Transponder.ConfigChangedEventHandler _ConfigChangedEvent;
 		private string _NickName;
 		private DVB_STD _Std;
 		public BAND Band;
@@ -37,16 +35,7 @@ namespace GarteRex
 		private byte[] m_diseqBytes;
 
 		// Events
-		public event Transponder.ConfigChangedEventHandler ConfigChanged {
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			add {
-				this._ConfigChangedEvent = (Transponder.ConfigChangedEventHandler)Delegate.Combine(this._ConfigChangedEvent, value);
-			}
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove {
-				this._ConfigChangedEvent = (Transponder.ConfigChangedEventHandler)Delegate.Remove(this._ConfigChangedEvent, value);
-			}
-		}
+		public event Transponder.ConfigChangedEventHandler ConfigChanged;
 
 		// Methods
 		public Transponder(int rFreq, POLARIZATION pol, ushort sr, DVB_STD st) {
@@ -91,29 +80,19 @@ namespace GarteRex
 		}
 
 		public string tuneString() {
-			int trans = m_transponder;
-			POLARIZATION pol = m_polar;
-			return (trans.ToString() + " " + pol.ToString());
+			return (m_transponder.ToString() + " " + m_polar.ToString());
 		}
 
 		unsafe public int getDiseqBytes(byte* dsq, int size) {
-			byte[] buff;
-
 			// The frame is copied only if the caller's buffer can hold all of it; otherwise 0 is
 			// returned and nothing is written.
 			if ((m_diseqBytes != null) && 
-				(size >= (buff = m_diseqBytes).Length)) {
+				(size >= m_diseqBytes.Length)) {
 				if (dsq == null) {
 					return 0;
 				}
-				int i = 0;
-				if (0 < m_diseqBytes.Length) {
-					do {
-						*(dsq + i) = buff[i];
-						i++;
-						buff = m_diseqBytes;
-					}
-					while (i < buff.Length);
+				for (int i = 0; i < m_diseqBytes.Length; i++) {
+					*(dsq + i) = m_diseqBytes[i];
 				}
 				return m_diseqBytes.Length;
 			}
@@ -128,13 +107,8 @@ namespace GarteRex
 			m_ub = 0;
 			if (size > 0 && dsq != null) {
 				m_diseqBytes = new byte[size];
-				int i = 0;				
-				if (0 < size) {
-					do {
-						m_diseqBytes[i] = *(dsq + i);
-						i++;
-					} 
-					while (i < size);
+				for (int i = 0; i < size; i++) {
+					m_diseqBytes[i] = *(dsq + i);
 				}
 				if (size == 4) {
 					// A 4-byte frame starting 224, 16 is plain DiSEqC. Command 57 carries the
@@ -143,10 +117,10 @@ namespace GarteRex
 					if ((*dsq == 224) && (*(dsq + 1) == 16)) {
 						if (*(dsq + 2) == 57) {
 							m_dsqType = DsqType.DiSEqC_1_1;
-							m_satPosition = (SAT_POS)(*(byte *)(dsq + 3) & 3);
+							m_satPosition = (SAT_POS)(*(dsq + 3) & 3);
 						} else {
 							m_dsqType = DsqType.DiSEqC_1_0;
-							m_satPosition = (SAT_POS)((int) ((uint) (((int) (*(byte*)(dsq + 3))) & 12)) >> 2);
+							m_satPosition = (SAT_POS)((*(dsq + 3) & 12) >> 2);
 						}
 					}
 					// A frame starting with 112 is Unicable II. The user band is read from the top
@@ -154,16 +128,16 @@ namespace GarteRex
 					if (*dsq == 112) {
 						unicable = true;
 						m_dsqType = DsqType.Unicable_II;
-						m_satPosition = (SAT_POS)((int)((uint)(((int)(*(byte*)(dsq + 3))) & 12)) >> 2);
-						m_ub = (ushort)((int)(*(byte*)(dsq + 1)) >> 3);
+						m_satPosition = (SAT_POS)((*(dsq + 3) & 12) >> 2);
+						m_ub = (ushort)(*(dsq + 1) >> 3);
 					}
 				} else if (size == 5 && ((*dsq == 224) && (*(dsq + 1) == 0)) && (*(dsq + 2) == 90)) {
 					unicable = true;
 					m_dsqType = DsqType.Unicable_I;
-					if ((*(byte*)(dsq + 3) & 16) != 0) {
+					if ((*(dsq + 3) & 16) != 0) {
 						m_satPosition = SAT_POS.SAT_B;
 					}
-					m_ub = (ushort)((int)(*(byte*)(dsq + 3)) >> 5);
+					m_ub = (ushort)(*(dsq + 3) >> 5);
 				}
 			} else {
 				m_diseqBytes = null;
@@ -174,10 +148,10 @@ namespace GarteRex
 		public byte getPort() {
 			// Port nibble: position in bits 2 and 3, horizontal in bit 1, high band in bit 0.
 			// Example: SAT_B, horizontal, high band gives 4 | 2 | 1 = 7.
-			int port = ((int)((byte)m_satPosition) << 2) |
+			int port = ((int)m_satPosition << 2) |
 				((m_polar == POLARIZATION.HORIZONTAL) ? 2 : 0);
-			int port2 = (m_transponder >= LOF_TRANS) ? 1 : 0;
-			return (byte)((port | port2) & 15);
+			int band = (m_transponder >= LOF_TRANS) ? 1 : 0;
+			return (byte)((port | band) & 15);
 		}
 
 		public uint calcInterFreq() {
@@ -190,46 +164,43 @@ namespace GarteRex
 			return (uint)(m_transponder - lof);
 		}
  
-		unsafe public byte[] getDsqDataForTuneUnicable() {
+		public byte[] getDsqDataForTuneUnicable() {
 			byte[] dat = new byte[5];
-			ushort dat2 = (ushort)(((((ushort)(m_frequency + (int)calcInterFreq() + 2)) >> 2) - 350) & 1023);
-			byte dat1 = (byte)((int)m_ub << 5);
+			ushort channel = (ushort)(((((ushort)(m_frequency + (int)calcInterFreq() + 2)) >> 2) - 350) & 1023);
+			byte bank = (byte)(m_ub << 5);
 			if (m_transponder >= LOF_TRANS) {
-				dat1 = (byte)(dat1 | 4u);
+				bank = (byte)(bank | 4);
 			}
 			if (m_polar == POLARIZATION.HORIZONTAL) {
-				dat1 = (byte)(dat1 | 8u);
+				bank = (byte)(bank | 8);
 			}
-			SAT_POS satPosition = m_satPosition;
-			if (satPosition == SAT_POS.SAT_B || satPosition == SAT_POS.SAT_D) {
-				dat1 = (byte)(dat1 | 16u);
+			if (m_satPosition == SAT_POS.SAT_B || m_satPosition == SAT_POS.SAT_D) {
+				bank = (byte)(bank | 16);
 			}
 			dat[0] = 224;
 			dat[1] = 0;
 			dat[2] = 90;
 			// The top two bits of the 10-bit channel word sit in the low bits of byte 3, below the
 			// bank bits 4, 8 and 16 and the user band in bits 5 to 7.
-			dat[3] = (byte)((int)(dat2 >> 8) | (int)dat1);
-			dat[4] = (byte)dat2;
+			dat[3] = (byte)((channel >> 8) | bank);
+			dat[4] = (byte)channel;
 			return dat;
 		}
 
-		unsafe public byte[] getDsqDataForTuneUnicableII() {
+		public byte[] getDsqDataForTuneUnicableII() {
 			byte[] dat = new byte[4];
-			uint interFreq = calcInterFreq();
-			uint dat2 = interFreq - 100u;
+			uint freqWord = calcInterFreq() - 100u;
 			// Values of 2048 or more would not fit the 11-bit field, so they are folded down by
 			// 2038 before masking.
-			if (dat2 >= 2048u) {
-				dat2 = dat2 - 2038u;
+			if (freqWord >= 2048u) {
+				freqWord = freqWord - 2038u;
 			}
-			dat2 = dat2 & 2047u;
+			freqWord = freqWord & 2047u;
 			// Byte 1 holds the user band in bits 3 to 7 and the top three bits of the 11-bit
 			// frequency word.
-			byte dat1 = (byte)(((int)m_ub << 3) | (dat2 >> 8));
 			dat[0] = 112;
-			dat[1] = dat1;
-			dat[2] = (byte)dat2;
+			dat[1] = (byte)((m_ub << 3) | (freqWord >> 8));
+			dat[2] = (byte)freqWord;
 			dat[3] = getPort();
 			return dat;
 		}
@@ -245,18 +216,15 @@ namespace GarteRex
 					case DsqType.DiSEqC_1_0:
 					case DsqType.DiSEqC_1_1:
 					{
-						byte[] dat = new byte[4];
-						m_diseqBytes = dat;
-						dat[0] = 224;
+						m_diseqBytes = new byte[4];
+						m_diseqBytes[0] = 224;
 						m_diseqBytes[1] = 16;
 						if (t == DsqType.DiSEqC_1_0) {
 							m_diseqBytes[2] = 56;
-							byte dat2 = (byte)(getPort() | 240u);
-							m_diseqBytes[3] = dat2;
+							m_diseqBytes[3] = (byte)(getPort() | 240);
 						} else {
 							m_diseqBytes[2] = 57;
-							byte[] arr2 = m_diseqBytes;
-							arr2[3] = (byte)((byte)m_satPosition | 240u);
+							m_diseqBytes[3] = (byte)((byte)m_satPosition | 240);
 						}
 						unicable = false;
 						break;
@@ -282,30 +250,10 @@ namespace GarteRex
 		/// </summary>
 		public static void setLOfs(ushort[] lofs) {
 			if (lofs != null) {
-				ushort num;
 				if (lofs.Length == 3) {
-					ushort num2;
-					ushort lof = lofs[0];
-					if (lof != 0) {
-						num = lof;
-					} else {
-						num = 9750;
-					}
-					LOF1 = num;
-					ushort num3 = lofs[1];
-					if (num3 != 0) {
-						num2 = num3;
-					} else {
-						num2 = 10600;
-					}
-					LOF2 = num2;
-					ushort lofrans = lofs[2];
-					if (lofrans != 0) {
-						num = lofrans;
-					} else {
-						num = 11700;
-					}
-					LOF_TRANS = num;
+					LOF1 = (lofs[0] != 0) ? lofs[0] : (ushort)9750;
+					LOF2 = (lofs[1] != 0) ? lofs[1] : (ushort)10600;
+					LOF_TRANS = (lofs[2] != 0) ? lofs[2] : (ushort)11700;
 				}
 			}
 		}
@@ -319,9 +267,9 @@ namespace GarteRex
 			}
 			set {
 				this._Index = value;
-				Transponder.ConfigChangedEventHandler _ConfigChangedEventHandler = this._ConfigChangedEvent;
-				if (_ConfigChangedEventHandler != null) {
-					_ConfigChangedEventHandler(this);
+				Transponder.ConfigChangedEventHandler handler = this.ConfigChanged;
+				if (handler != null) {
+					handler(this);
 				}
 			}
 		}
@@ -345,15 +293,14 @@ namespace GarteRex
 				// 20000.
 				if (value < 0 || value == 65535) {
 					value = 0;
-				} else {
-					int num2 = (value>=20000?20000:value);
-					value = num2;
+				} else if (value >= 20000) {
+					value = 20000;
 				}
 				m_frequency = value;
 				updateDsqFrame(m_dsqType);
-				Transponder.ConfigChangedEventHandler _ConfigChangedEventHandler = this._ConfigChangedEvent;
-				if (_ConfigChangedEventHandler != null) {
-					_ConfigChangedEventHandler(this);
+				Transponder.ConfigChangedEventHandler handler = this.ConfigChanged;
+				if (handler != null) {
+					handler(this);
 				}
 			}
 		}
@@ -395,8 +342,7 @@ namespace GarteRex
 			}
 			set {
 				m_satPosition = value;
-				DsqType num = m_dsqType;
-				if (num == DsqType.Unicable_I) {
+				if (m_dsqType == DsqType.Unicable_I) {
 					if (value == SAT_POS.SAT_C) {
 						m_satPosition = SAT_POS.SAT_A;
 					} else {
@@ -423,27 +369,25 @@ namespace GarteRex
 
 		public byte UB {
 			get {
-				DsqType num = m_dsqType;
-				if (num != DsqType.Unicable_I && num != DsqType.Unicable_II) {
+				if (m_dsqType != DsqType.Unicable_I && m_dsqType != DsqType.Unicable_II) {
 					return 0;
 				}
 				// m_ub is stored zero-based, while the property is one-based and returns 0 when
 				// the type is not Unicable.
-				return (byte)((uint)m_ub + 1u);
+				return (byte)(m_ub + 1);
 			}
 			set {
-				DsqType num = m_dsqType;
-				if (num == DsqType.Unicable_I || num == DsqType.Unicable_II) {
+				if (m_dsqType == DsqType.Unicable_I || m_dsqType == DsqType.Unicable_II) {
 					byte val = (value != 0) ? value : (byte)1;
-					m_ub = (ushort)(val - 1u);
-					if (num == DsqType.Unicable_I && val > 8) {
+					m_ub = (ushort)(val - 1);
+					if (m_dsqType == DsqType.Unicable_I && val > 8) {
 						m_ub = 7;
 					} else {
 						if (val > 32) {
 							m_ub = 31;
 						}
 					}
-					updateDsqFrame(num);
+					updateDsqFrame(m_dsqType);
 				}
 			}
 		}
@@ -471,23 +415,23 @@ namespace GarteRex
 
 		public float MinMER {
 			get {
-				return (float)((uint)m_minMer / 10.0);
+				return (float)(m_minMer / 10.0);
 			}
 			set {
 				// The value is stored in tenths of a unit in one byte, so anything above 25.5
 				// wraps around.
-				m_minMer = (byte)((uint)((value * 10.0 + 0.49000000953674316)) & 255u);
+				m_minMer = (byte)((uint)(value * 10.0 + 0.49f) & 255u);
 			}
 		}
 	
 		public float MinLevel {
 			get {
-				return (float)((uint)m_minLevel * 0.5);
+				return (float)(m_minLevel * 0.5);
 			}
 			set {
 				// The value is stored in half units in one byte, so anything above 127.5 wraps
 				// around.
-				m_minLevel = (byte)((uint)((value * 2.0 + 0.49000000953674316)) & 255u);
+				m_minLevel = (byte)((uint)(value * 2.0 + 0.49f) & 255u);
 			}
 		}
 	
