@@ -65,7 +65,7 @@ namespace GarteRex
 		
 		public CheckBox tuneUniversalCheckbox;
 		
-		public ToolTip voltageTootlTip;
+		public ToolTip voltageToolTip;
 
 		private Panel gridViewPanel;
 		
@@ -95,7 +95,7 @@ namespace GarteRex
 
 		public TranspondersGrid()
 		{
-			bool flag = false;
+			bool constructed = false;
 
 			try
 			{
@@ -123,13 +123,13 @@ namespace GarteRex
 				this.satPos.ValueType = typeof(SAT_POS);
 				this.satPos.DataSource = Enum.GetValues(typeof(SAT_POS));
 				this.PostInit();
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
 				// If construction throws, the partly built control is disposed so its child
 				// components are released.
-				if (!flag)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
@@ -161,21 +161,12 @@ namespace GarteRex
 			this.grid.SuspendLayout();
 			this.grid.DataSource = this.m_dataSource;
 			
-			bool num = this.CheckTpsVoltage();
+			bool voltageOn = this.CheckTpsVoltage();
 			this.tuneUniversalCheckbox.Checked = this.m_genProperties.tp_freq_tune;
-			bool num2;
 			// Same visibility rule as onVoltageCheckedChanged, applied when new data is loaded.
-			if (num == true && !this.m_genProperties.tp_freq_tune)
-			{
-				num2 = true;
-			}
-			else
-			{
-				num2 = false;
-			}
-			byte b = (byte)(num2 == true ? 1 : 0);
-			((DataGridViewColumn)this.diseqType).Visible = (b != 0);
-			((DataGridViewColumn)this.satPos).Visible = (b != 0);
+			bool showDsq = voltageOn && !this.m_genProperties.tp_freq_tune;
+			this.diseqType.Visible = showDsq;
+			this.satPos.Visible = showDsq;
 			this.onCellValueChanged(null, null);
 			this.grid.ResumeLayout();
 		}
@@ -203,28 +194,21 @@ namespace GarteRex
 			if (this.components != null)
 			{
 				components.Dispose();
-				return;
 			}
 		}
 
 		protected void PostInit()
 		{
-			DataGridViewComboBoxColumn[] array = new DataGridViewComboBoxColumn[]
+			DataGridViewComboBoxColumn[] comboColumns = new DataGridViewComboBoxColumn[]
 			{
 				this.standard,
 				this.polarization,
 				this.diseqType,
 				this.satPos
 			};
-			int num = 0;
-			if (0 < array.Length)
+			foreach (DataGridViewComboBoxColumn column in comboColumns)
 			{
-				do
-				{
-					array[num].DisplayStyle = DataGridViewComboBoxDisplayStyle.ComboBox;
-					num = num + 1;
-				}
-				while (num < array.Length);
+				column.DisplayStyle = DataGridViewComboBoxDisplayStyle.ComboBox;
 			}
 			// Userband values are limited to two characters.
 			this.userband.MaxInputLength = 2;
@@ -232,53 +216,40 @@ namespace GarteRex
 			this.grid.DataError += new DataGridViewDataErrorEventHandler(this.onDataError);
 			this.grid.CellValueChanged += new DataGridViewCellEventHandler(this.onCellValueChanged);
 			this.grid.CellBeginEdit += new DataGridViewCellCancelEventHandler(this.onCellBeginEdit);
-			this.grid.CellFormatting += new DataGridViewCellFormattingEventHandler(this.onCellFormating);
+			this.grid.CellFormatting += new DataGridViewCellFormattingEventHandler(this.onCellFormatting);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool CheckTpsVoltage()
 		{
-			// num counts transponders with voltage on and num2 counts all transponders in use;
-			// only rows with RealFrequency above zero are counted.
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
-			Transponder[] array = this.m_dataSource;
-			if (0 < array.Length)
+			// Only rows with RealFrequency above zero are counted.
+			int voltageCount = 0;
+			int usedCount = 0;
+			foreach (Transponder tp in this.m_dataSource)
 			{
-				do
+				if (tp.RealFrequency > 0)
 				{
-					if (array[num3].RealFrequency > 0)
+					if (tp.voltage)
 					{
-						if (this.m_dataSource[num3].voltage)
-						{
-							num = num + 1;
-							num2 = num2 + 1;
-						}
-						else
-						{
-							num2 = num2 + 1;
-						}
+						voltageCount++;
 					}
-					num3 = num3 + 1;
-					array = this.m_dataSource;
+					usedCount++;
 				}
-				while (num3 < array.Length);
 			}
 			// Returns true if at least one transponder in use has voltage on.
-			bool result = num > 0;
+			bool result = voltageCount > 0;
 			// Sets the three-state box: unchecked when none has voltage, indeterminate when some
 			// do, checked when all do. With no rows in use both counts are 0 and the box ends
 			// unchecked.
-			if (num == 0)
+			if (voltageCount == 0)
 			{
 				this.voltageCheckbox.Checked = false;
 			}
-			else if (num < num2)
+			else if (voltageCount < usedCount)
 			{
 				this.voltageCheckbox.CheckState = CheckState.Indeterminate;
 			}
-			else if (num == num2)
+			else if (voltageCount == usedCount)
 			{
 				this.voltageCheckbox.Checked = true;
 				this.voltageCheckbox.CheckState = CheckState.Checked;
@@ -308,7 +279,7 @@ namespace GarteRex
 			this.tuneUniversalCheckbox = new System.Windows.Forms.CheckBox();
 			this.thresholdComboBox = new System.Windows.Forms.ComboBox();
 			this.thresholdLabel = new System.Windows.Forms.Label();
-			this.voltageTootlTip = new System.Windows.Forms.ToolTip(this.components);
+			this.voltageToolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.gridViewPanel = new System.Windows.Forms.Panel();
 			((System.ComponentModel.ISupportInitialize)(this.grid)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.bindingSource)).BeginInit();
@@ -344,7 +315,7 @@ namespace GarteRex
 			this.grid.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
 			this.grid.Size = new System.Drawing.Size(1616, 778);
 			this.grid.TabIndex = 1;
-			this.grid.MouseEnter += new System.EventHandler(this.onMouseCaptureChanged);
+			this.grid.MouseEnter += new System.EventHandler(this.onMouseEnter);
 			this.NickName.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.ColumnHeader;
 			this.NickName.DataPropertyName = "NickName";
 			this.NickName.HeaderText = "Name";
@@ -427,7 +398,7 @@ namespace GarteRex
 			this.voltageCheckbox.Text = "Supply voltage to the ODU";
 			this.voltageCheckbox.UseVisualStyleBackColor = true;
 			this.voltageCheckbox.CheckedChanged += new System.EventHandler(this.onVoltageCheckedChanged);
-			this.voltageTootlTip.SetToolTip(this.voltageCheckbox, "Supply voltage over the coaxial cable (13V or 18V), and eventually 22kHz modulated commands.\nNote this voltage function is optional, please ensure your model is equipped with voltage feature, and that the power supply is 12V- 2.5A minimum");
+			this.voltageToolTip.SetToolTip(this.voltageCheckbox, "Supply voltage over the coaxial cable (13V or 18V), and eventually 22kHz modulated commands.\nNote this voltage function is optional, please ensure your model is equipped with voltage feature, and that the power supply is 12V- 2.5A minimum");
 			this.tuneUniversalCheckbox.Location = new System.Drawing.Point(250, 0);
 			this.tuneUniversalCheckbox.Margin = new System.Windows.Forms.Padding(0);
 			this.tuneUniversalCheckbox.Name = "tuneUniversalCheckBox";
@@ -464,7 +435,7 @@ namespace GarteRex
 			this.Controls.Add(this.gridButtonPanel);
 			this.Name = "TranspondersGrid";
 			this.Size = new System.Drawing.Size(1200, 600);
-			this.MouseEnter += new System.EventHandler(this.onMouseCaptureChanged);
+			this.MouseEnter += new System.EventHandler(this.onMouseEnter);
 			((System.ComponentModel.ISupportInitialize)(this.grid)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.bindingSource)).EndInit();
 			this.gridButtonPanel.ResumeLayout(false);
@@ -488,14 +459,14 @@ namespace GarteRex
 
 		private void onCellValueChanged(object sender, DataGridViewCellEventArgs e)
 		{
-			bool flag = false;
+			bool showUserband = false;
 			// A null e comes from direct calls and always re-evaluates userband visibility without
 			// recounting voltage.
 			if (e != null)
 			{
-				// Index 6 is the voltage column and 7 the LNB type column in the AddRange order;
-				// only those two can change whether the userband column should show.
-				if (e.ColumnIndex == 6)
+				// The voltage column and the LNB type column (7 in the AddRange order) are the
+				// only two that can change whether the userband column should show.
+				if (e.ColumnIndex == TranspondersGrid.VOLTAGE_INDEX)
 				{
 					this.CheckTpsVoltage();
 				}
@@ -506,27 +477,19 @@ namespace GarteRex
 			}
 			if (this.voltageCheckbox.Checked && !this.tuneUniversalCheckbox.Checked)
 			{
-				int num = 0;
-				Transponder[] array = this.m_dataSource;
-				if (0 < array.Length)
+				foreach (Transponder tp in this.m_dataSource)
 				{
-					do
+					// A Unicable type is what makes userband apply; one such transponder is
+					// enough to show the column for the whole grid.
+					if (tp.DiseqType >= DsqType.Unicable_I)
 					{
-						// A DiseqType value of 3 or more is what makes userband apply; one such
-						// transponder is enough to show the column for the whole grid.
-						if ((int)this.m_dataSource[num].DiseqType >= 3)
-						{
-							flag = true;
-							break;
-						}
-						num = num + 1;
-						array = this.m_dataSource;
+						showUserband = true;
+						break;
 					}
-					while (num < array.Length);
 				}
 			}
-			((DataGridViewColumn)this.userband).Visible = flag;
-			if (e != null && ((DataGridViewColumn)this.userband).Visible)
+			this.userband.Visible = showUserband;
+			if (e != null && this.userband.Visible)
 			{
 				this.grid.InvalidateCell(TranspondersGrid.USERBAND_INDEX, e.RowIndex);
 			}
@@ -536,25 +499,23 @@ namespace GarteRex
 		{
 			if (e.ColumnIndex == TranspondersGrid.USERBAND_INDEX)
 			{
-				int num = this.m_dataSource.Length;
 				// The row index is checked against the array length because the grid can hold a
 				// row past the data, and indexing it would throw.
-				if (e.RowIndex < num && (int)this.m_dataSource[e.RowIndex].DiseqType < 3)
+				if (e.RowIndex < this.m_dataSource.Length && this.m_dataSource[e.RowIndex].DiseqType < DsqType.Unicable_I)
 				{
-					// Rows whose DiseqType is below 3 cannot edit userband, matching the blank
-					// shown by onCellFormating.
+					// Rows with no Unicable type cannot edit userband, matching the blank
+					// shown by onCellFormatting.
 					e.Cancel = true;
 					return;
 				}
 			}
 		}
 
-		private void onCellFormating(object sender, DataGridViewCellFormattingEventArgs e)
+		private void onCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
 			if (e.ColumnIndex == TranspondersGrid.USERBAND_INDEX)
 			{
-				int num = this.m_dataSource.Length;
-				if (e.RowIndex < num && (int)this.m_dataSource[e.RowIndex].DiseqType < 3)
+				if (e.RowIndex < this.m_dataSource.Length && this.m_dataSource[e.RowIndex].DiseqType < DsqType.Unicable_I)
 				{
 					// Blanks the displayed userband for rows where it does not apply; the stored
 					// value is left unchanged.
@@ -570,41 +531,23 @@ namespace GarteRex
 			// left alone; only a definite state is pushed to every transponder in use.
 			if (this.voltageCheckbox.CheckState != CheckState.Indeterminate)
 			{
-				int num = 0;
-				Transponder[] array = this.m_dataSource;
-				if (0 < array.Length)
+				for (int i = 0; i < this.m_dataSource.Length; i++)
 				{
-					do
+					if (this.m_dataSource[i].RealFrequency > 0 && this.m_dataSource[i].voltage != this.voltageCheckbox.Checked)
 					{
-						if (array[num].RealFrequency > 0 && this.m_dataSource[num].voltage != this.voltageCheckbox.Checked)
-						{
-							this.m_dataSource[num].voltage = this.voltageCheckbox.Checked;
-							// Writes go straight to the array, so the cell is invalidated to
-							// redraw the new value.
-							this.grid.InvalidateCell(TranspondersGrid.VOLTAGE_INDEX, num);
-						}
-						num = num + 1;
-						array = this.m_dataSource;
+						this.m_dataSource[i].voltage = this.voltageCheckbox.Checked;
+						// Writes go straight to the array, so the cell is invalidated to
+						// redraw the new value.
+						this.grid.InvalidateCell(TranspondersGrid.VOLTAGE_INDEX, i);
 					}
-					while (num < array.Length);
 				}
 			}
-			bool num2;
 			// LNB type and satellite columns make sense only when supplying voltage and not tuning
 			// universal; the L-band frequency column hides in universal mode.
-			if (this.voltageCheckbox.Checked == true && !this.tuneUniversalCheckbox.Checked)
-			{
-				num2 = true;
-			}
-			else
-			{
-				num2 = false;
-			}
-			bool flag = num2;
-			byte b = (byte)(!this.tuneUniversalCheckbox.Checked == true ? 1 : 0);
-			((DataGridViewColumn)this.frequency).Visible = (b != 0);
-			((DataGridViewColumn)this.diseqType).Visible = (flag);
-			((DataGridViewColumn)this.satPos).Visible = (flag);
+			bool showDsq = this.voltageCheckbox.Checked && !this.tuneUniversalCheckbox.Checked;
+			this.frequency.Visible = !this.tuneUniversalCheckbox.Checked;
+			this.diseqType.Visible = showDsq;
+			this.satPos.Visible = showDsq;
 			this.onCellValueChanged(null, null);
 			this.raise_GlobalTpParamEvent();
 		}
@@ -645,7 +588,7 @@ namespace GarteRex
 			this.raise_GlobalTpParamEvent();
 		}
 
-		private void onMouseCaptureChanged(object sender, System.EventArgs e)
+		private void onMouseEnter(object sender, System.EventArgs e)
 		{
 			// Gives the grid focus on mouse enter so wheel scrolling reaches it without a click
 			// first.
