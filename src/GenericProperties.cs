@@ -24,13 +24,13 @@ namespace GarteRex
     			{
     				// Bit 0 alone; the other bits of wholeValue are left untouched by both the
     				// getter and the setter.
-    				return ((wholeValue & 1) != 0) ? true: false;
+    				return (wholeValue & 1) != 0;
     			}
     			set
     			{
     				// Setting and clearing touch only this bit, so the flags can be changed in any
     				// order without disturbing each other.
-    				if (true == value)
+    				if (value)
     					wholeValue |= 1;
     				else
     					wholeValue &= unchecked((ushort)~(1));
@@ -43,11 +43,11 @@ namespace GarteRex
     		{
     			get
     			{
-    				return ((wholeValue >> 1 & 1) != 0) ? true: false;
+    				return (wholeValue >> 1 & 1) != 0;
     			}
     			set
     			{
-    				if (true == value)
+    				if (value)
     					wholeValue |= 1 << 1;
     				else
     					wholeValue &= unchecked((ushort)~(1 << 1));
@@ -60,11 +60,11 @@ namespace GarteRex
     		{
     			get
     			{
-    				return ((wholeValue >> 2 & 1) != 0) ? true: false;
+    				return (wholeValue >> 2 & 1) != 0;
     			}
     			set
     			{
-    				if (true == value)
+    				if (value)
     					wholeValue |= 1 << 2;
     				else
     					wholeValue &= unchecked((ushort)~(1 << 2));
@@ -77,11 +77,11 @@ namespace GarteRex
     		{
     			get
     			{
-    				return ((wholeValue >> 3 & 1) != 0) ? true: false;
+    				return (wholeValue >> 3 & 1) != 0;
     			}
     			set
     			{
-    				if (true == value)
+    				if (value)
     					wholeValue |= 1 << 3;
     				else
     					wholeValue &= unchecked((ushort)~(1 << 3));
@@ -272,7 +272,7 @@ namespace GarteRex
         {
             // Writes one byte under the given key; the result is false when exportData returns
             // null.
-            Byte* p = AppUtils.exportData(key, m_exportBuffer, (int)1);
+            Byte* p = AppUtils.exportData(key, m_exportBuffer, 1);
             if (p != null)
             {
                 *(Boolean*)p = value;
@@ -400,21 +400,21 @@ namespace GarteRex
 			m_remote_port = (ushort)importInteger(99, ptrBuf, size);
 			m_remote_path = importString(100, ptrBuf, size);
 			message_power_up = importString(17, ptrBuf, size);
-			m_trig_reports = (UInt16)(ushort)importInteger(18, ptrBuf, size);
-			m_outage_thr_min = (UInt16)(ushort)importInteger(19, ptrBuf, size);
+			m_trig_reports = (ushort)importInteger(18, ptrBuf, size);
+			m_outage_thr_min = (ushort)importInteger(19, ptrBuf, size);
 			interval = importInteger(33, ptrBuf, size);
 			m_keep_alive_message = importString(34, ptrBuf, size);
 			m_transponder_message = importString(35, ptrBuf, size);
 			// A negative time base means monitoring by time base is off; see mon_tbase_enabled.
-			mon_tbase_min = (Int16)(short)importInteger(36, ptrBuf, size);
-			mon_tp_fail_min = (UInt16)importInteger(37, ptrBuf, size);
-			number_of_failures = (Int32)importInteger(49, ptrBuf, size);
+			mon_tbase_min = (short)importInteger(36, ptrBuf, size);
+			mon_tp_fail_min = (ushort)importInteger(37, ptrBuf, size);
+			number_of_failures = importInteger(49, ptrBuf, size);
             m_signal_lost_message = importString(50, ptrBuf, size);
             m_signal_back_message = importString(51, ptrBuf, size);
-            failtp_loops = (Int32)importInteger(65, ptrBuf, size);
+            failtp_loops = importInteger(65, ptrBuf, size);
 			m_failed_message_header = importString(66, ptrBuf, size);
             m_failed_transponder_message = importString(67, ptrBuf, size);
-            report_All = ((importInteger(68, ptrBuf, size) != 0) ? true : false);
+            report_All = (importInteger(68, ptrBuf, size) != 0);
 			m_rcovtp_msg_hdr = importString(69, ptrBuf, size);
             m_rcovtp_msg_tp = importString(70, ptrBuf, size);
 			m_tp_tune_msec = (ushort)importInteger(81, ptrBuf, size);
@@ -423,7 +423,7 @@ namespace GarteRex
 			importUIntArray(82, ptrBuf, size, m_tp_lof);
 			m_tps_id = importString(84, ptrBuf, size);
 			th_cmp_param = (byte)importInteger(85, ptrBuf, size);
-			tp_freq_tune = ((importInteger(86, ptrBuf, size) != 0) ? true : false);
+			tp_freq_tune = (importInteger(86, ptrBuf, size) != 0);
             // Always returns true; individual missing keys are not reported here.
             return true;
 		}
@@ -432,7 +432,7 @@ namespace GarteRex
         public unsafe Boolean importBool(Int32 key, byte* ptrBuf, Int32 size)
 		{
 			// Any nonzero stored value reads as true.
-			return (importInteger(key, ptrBuf, size) != 0) ? true : false;
+			return importInteger(key, ptrBuf, size) != 0;
 		}
 
         /// <summary>
@@ -583,36 +583,23 @@ namespace GarteRex
                         StringBuilder tp_sb = new StringBuilder(msgTransponder);
                         // Collapses "%%" to "%" before the variables are substituted.
                         tp_sb.Replace("%%","%");
-                        float ar;
-                        float by, ch, db, msl;
-                        ushort local_do;
-                        int id, local_if;
                         // tpnum is 1-based: index 0 prints as "1".
                         AppUtils.overrideVar(tp_sb, "tpnum", (i + 1).ToString());
                         AppUtils.overrideVar(tp_sb,"tpname",tp.NickName);
-                        local_if=tp.Frequency;
-            		    AppUtils.overrideVar(tp_sb,"tpif",local_if.ToString());
-            		    id=tp.RealFrequency;
-            		    AppUtils.overrideVar(tp_sb,"tpfreq",id.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpif",tp.Frequency.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpfreq",tp.RealFrequency.ToString());
             		    // Polarization, standard and band print as enum member names, not numbers.
-            		    AppUtils.overrideVar(tp_sb,"tppol", ((POLARIZATION)tp.Polarization).ToString());
-            		    local_do=tp.SymbolRate;
-            		    AppUtils.overrideVar(tp_sb,"tpsr", local_do.ToString());
-            		    AppUtils.overrideVar(tp_sb,"tpstd",((DVB_STD)tp.Standard).ToString());
-            		    AppUtils.overrideVar(tp_sb,"tpband",((BAND)tp.Band).ToString());
-            		    db=2.3f;
-            		    AppUtils.overrideVar(tp_sb, "tpmer", db.ToString());
-			            ch=-22.1f;
-            		    AppUtils.overrideVar(tp_sb,"tpss",ch.ToString());
-            		    by=15.8f;
-            		    AppUtils.overrideVar(tp_sb,"tpsnr",by.ToString());
-            		    AppUtils.overrideVar(tp_sb,"tplock",1.ToString());
-            		    ar=tp.MinMER;
-            		    AppUtils.overrideVar(tp_sb,"tptmer",ar.ToString());
-            		    msl=tp.MinLevel;
-            		    AppUtils.overrideVar(tp_sb,"tptss",msl.ToString());
-            		    msl=2.3f;
-            		    AppUtils.overrideVar(tp_sb,"tpmsl",msl.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tppol", tp.Polarization.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpsr", tp.SymbolRate.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpstd",tp.Standard.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpband",tp.Band.ToString());
+            		    AppUtils.overrideVar(tp_sb, "tpmer", 2.3f.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpss",(-22.1f).ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpsnr",15.8f.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tplock","1");
+            		    AppUtils.overrideVar(tp_sb,"tptmer",tp.MinMER.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tptss",tp.MinLevel.ToString());
+            		    AppUtils.overrideVar(tp_sb,"tpmsl",2.3f.ToString());
             		    str.Append(tp_sb.ToString());
                     }
                 }
@@ -911,7 +898,7 @@ Description("The port number to access the HTTPS server e.g. 443"), MyCategory("
 		{
 			get
 			{
-				return (ushort)m_trig_reports;
+				return m_trig_reports;
 			}
 			set
 			{
@@ -924,7 +911,7 @@ Description("The port number to access the HTTPS server e.g. 443"), MyCategory("
 		{
 			get
 			{
-				return (ushort)m_outage_thr_min;
+				return m_outage_thr_min;
 			}
 			set
 			{
@@ -982,7 +969,7 @@ Description("The port number to access the HTTPS server e.g. 443"), MyCategory("
 			[return:MarshalAs(UnmanagedType.U1)]
             get 
 			{
-				return (m_mon_tbase_min >= 0) ? true : false;
+				return m_mon_tbase_min >= 0;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
             set
@@ -993,10 +980,7 @@ Description("The port number to access the HTTPS server e.g. 443"), MyCategory("
 				// ConfigChangedEvent twice.
 				if( (m_mon_tbase_min >= 0) != value)
 				{
-					int i = 0;
-					if(value != true)
-						i = ~i;
-					this.mon_tbase_min = (short)i;
+					this.mon_tbase_min = (short)(value ? 0 : ~0);
 					OnPropertyChanged("mon_tbase_enabled");
 					OnPropertyChanged("mon_tbase_min");
 					RaiseConfigChanged();
