@@ -1017,14 +1017,14 @@ namespace GarteRex
             if (m_modifiedConfig)
             {
                 DialogResult res;
-                string s = "Warning";
+                string caption = "Warning";
                 // A file source saves straight back to the known path. Any other source has no
                 // path, so the Save As dialog is opened instead, and if it is cancelled nothing is
                 // saved.
                 if(m_cfgSrc == ConfigSource.FILE)
                 {
                     string msg = String.Format("The configuration file is not saved:\n {0}\nWould you like to save it ?", m_configFile);
-                    res = MessageBox.Show(this, msg, s, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    res = MessageBox.Show(this, msg, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (res == DialogResult.Yes)
                     {
                         SaveDatabase(m_configFile);
@@ -1033,7 +1033,7 @@ namespace GarteRex
                 else
                 {
                     string  msg = String.Format("The configuration is not saved.\nWould you like to save it in file ?");
-                    res = MessageBox.Show(this, msg, s, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    res = MessageBox.Show(this, msg, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (res == DialogResult.Yes)
                     {
                         saveDbFileButton_Click(null, null);
@@ -1052,14 +1052,13 @@ namespace GarteRex
             {
                 logTpsListView.Items.Clear();
                 LogMsg lm = m_logMsgList[idx];
-                bool n = m_logMsgList[idx].hasTpList();
-                if (n == true)
+                if (lm.hasTpList())
                 {
-                    m_logMsgList[idx].fillTpList(m_logGenProperties, m_logTranspondersList, logTpsListView);
+                    lm.fillTpList(m_logGenProperties, m_logTranspondersList, logTpsListView);
                 }
                 // The SMS pane is always refreshed, and a null SMS text clears it, so text from
                 // the previously selected message is not left behind.
-                sms = m_logMsgList[idx].createSms(m_logGenProperties, m_logTranspondersList);
+                sms = lm.createSms(m_logGenProperties, m_logTranspondersList);
                 if (sms != null)
                 {
                     smsTextBox.Text = sms;
@@ -1274,19 +1273,19 @@ namespace GarteRex
                     GridItem item = e.ChangedItem;
                     if (item.PropertyDescriptor.PropertyType.Name == "String")
                     {
-                        string value2 = item.Value as string;
-                        if (value2 != null)
+                        string text = item.Value as string;
+                        if (text != null)
                         {
                             // Only strings that contain '%' are checked for keywords. An unknown
                             // key is reported, yet the value is kept and the configuration is
                             // still marked modified.
-                            if (value2.Contains("%"))
+                            if (text.Contains("%"))
                             {
-                                string res = bootLib.checkForUnknownKey(value2);
+                                string res = bootLib.checkForUnknownKey(text);
                                 if (res != null)
                                 {
-                                    string s1 = String.Format("Unknown key '{0}' has been found.\nPlease edit it again.", res);
-                                    MessageBox.Show(this, s1, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    string msg = String.Format("Unknown key '{0}' has been found.\nPlease edit it again.", res);
+                                    MessageBox.Show(this, msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                             }
                         }

@@ -544,7 +544,7 @@ namespace GarteRex
             // Statuses from PIN_WRONG upward need user action, so this relies on the order of the
             // SimStatus values. After an OK in the dialog the status is requested again, which
             // brings this method back.
-            if ((int)simStatus >= (int)SimStatus.PIN_WRONG)
+            if (simStatus >= SimStatus.PIN_WRONG)
             {               
                 using (PinDialog dialog = new PinDialog(simStatus, this.mySettings))
                 {

@@ -270,12 +270,12 @@ namespace GarteRex {
                     if(( m_connected == true )&&( m_factoryTest == false )) {
                         updateLeds();
                         // periodically read SIM status
-                        if(( (int)m_simStatus == 0 ) && ( m_modemState > 3 )) {
+                        if(( m_simStatus == SimStatus.NOT_INIT ) && ( m_modemState > 3 )) {
                             SimStatus st = BootLib.getInstance().getSimStatus();
                             m_simStatus = st;
-                            // A zero result is stored but not reported, so the GUI is told only
+                            // A NOT_INIT result is stored but not reported, so the GUI is told only
                             // about a real status.
-                            if( (int)st != 0 ) { notifySimStatus( st ); }
+                            if( st != SimStatus.NOT_INIT ) { notifySimStatus( st ); }
                         }
                         proccessAtCmd();
                     }
