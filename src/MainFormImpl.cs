@@ -201,18 +201,18 @@ namespace GarteRex
         {
             bool readResult = false;
             bool trResult = false;
-            GenericProperties m_tempGenProperties = new GenericProperties();
-            Transponder[] m_tempTranspondersList = new Transponder[32];
+            GenericProperties tempGenProperties = new GenericProperties();
+            Transponder[] tempTranspondersList = new Transponder[32];
            
-            if (bootLib.importProperties(m_tempGenProperties))
+            if (bootLib.importProperties(tempGenProperties))
             {
                 readResult = true;
             }
             
             // Local oscillator offsets are global to Transponder; they are set from the freshly
             // read properties before the transponders are imported.
-            Transponder.setLOfs(m_tempGenProperties.tp_lof);
-            if (bootLib.importTransponders(m_tempTranspondersList))
+            Transponder.setLOfs(tempGenProperties.tp_lof);
+            if (bootLib.importTransponders(tempTranspondersList))
             {
                 trResult = true;
             }
@@ -223,8 +223,8 @@ namespace GarteRex
             {
                 Transponder.setLOfs(m_genProperties.tp_lof);
 
-                m_logGenProperties = m_tempGenProperties;
-                m_logTranspondersList = m_tempTranspondersList;
+                m_logGenProperties = tempGenProperties;
+                m_logTranspondersList = tempTranspondersList;
                 
                 m_worker.readLog();
             }
@@ -236,12 +236,12 @@ namespace GarteRex
                 // The replaced object, which controls may still write to, no longer marks the
                 // configuration.
                 m_genProperties.ConfigChangedEvent -= SetModifiedConfig;
-                m_genProperties = m_tempGenProperties;
-                m_transpondersList = m_tempTranspondersList;
+                m_genProperties = tempGenProperties;
+                m_transpondersList = tempTranspondersList;
 
                 // The handler is hooked to the new properties object so that later edits mark the
                 // configuration as modified.
-                m_tempGenProperties.ConfigChangedEvent += SetModifiedConfig;
+                tempGenProperties.ConfigChangedEvent += SetModifiedConfig;
                 propertyGrid.SelectedObject = m_genProperties;
                 powerUpView.bind(m_genProperties);
                 monitoringView.bind(m_genProperties, m_transpondersList);
