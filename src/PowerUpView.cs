@@ -81,10 +81,7 @@ namespace GarteRex
                 // Existing bindings are cleared first, so bind can be called again with another
                 // object.
                 messageTextBox.DataBindings.Clear();
-                Binding binding = new Binding("Text", genProp, "message_power_up", true, DataSourceUpdateMode.OnPropertyChanged);
-                binding.Parse += new ConvertEventHandler(genProp.Parse);
-                binding.Format += new ConvertEventHandler(genProp.Format);
-                messageTextBox.DataBindings.Add(binding);
+                messageTextBox.DataBindings.Add(genProp.createTextBinding("message_power_up"));
                 showValues(genProp);
             }
             catch (Exception ex)
